@@ -1,0 +1,74 @@
+using System;
+using UnityEngine;
+
+public class LocalNotificationsOperations : MonoBehaviour
+{
+    private const int NUM_NOTIF = 2;
+
+	public static LocalNotificationsOperations instance;
+
+    #region Singleton instance
+
+    void Awake()
+    {
+        if (instance)
+        {
+            print("Only one instance of the PushNotificationOperations script in a scene is allowed");
+            return;
+        }
+
+        instance = this;
+    }
+
+    #endregion
+	
+	private void localisationLoaded()
+	{
+		DateTime dt = DateTime.Now;
+		dt = dt.AddHours(24);
+		
+		DateTime notificationTime = new DateTime(dt.Year, dt.Month, dt.Day, 19, 30, 0);
+		if ( dt.Hour > notificationTime.Hour || (dt.Hour == notificationTime.Hour && dt.Minute > notificationTime.Minute))
+		{
+			notificationTime = notificationTime.AddDays(1);
+		}
+		
+		dt = dt.AddTicks(notificationTime.Ticks - dt.Ticks);
+		TimeSpan notificationTimespan = dt.Subtract(DateTime.Now);
+		
+		int[] solution = new int[NUM_NOTIF];
+		solution[0] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
+		
+		dt = dt.AddHours(72);
+		solution[1] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
+
+		EtceteraAndroid.cancelNotification(Configuration.currentNotifIdAndroid());
+		for (int i=0; i<NUM_NOTIF; ++i)
+			EtceteraAndroid.cancelNotification(Configuration.localNotifIdAndroid(i));
+		
+		if (Configuration.notifications() == true)
+		{
+			int localNotifWantsChristmasReminder = 0;
+			for (int i=0; i<NUM_NOTIF; ++i)
+			{
+				localNotifWantsChristmasReminder = EtceteraAndroid.scheduleNotification(solution[i],Configuration.APP_NAME, Localizer.getString("notif1"), Localizer.getString("notif1"), "scratchCard");
+				Configuration.localNotifIdAndroid(i, localNotifWantsChristmasReminder);
+			}
+		}
+	}
+	
+	public void enableNotifications(bool status)
+	{
+		if (status == true)
+		{
+			localisationLoaded();
+		}
+		else 
+		{
+			//cancel notification
+			EtceteraAndroid.cancelNotification(Configuration.currentNotifIdAndroid());
+			for (int i=0; i<NUM_NOTIF; ++i)
+				EtceteraAndroid.cancelNotification(Configuration.localNotifIdAndroid(i));
+		}
+	}
+}

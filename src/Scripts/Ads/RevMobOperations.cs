@@ -1,0 +1,6 @@
+using UnityEngine;
+using RevMob;
+
+public class RevMobOperations : MonoBehaviour {
+
+}
