@@ -215,7 +215,7 @@ public class FacebookOperations : MonoBehaviour
 	void showReward()
 	{
 		if(shouldShowPopup && PopupManager.instance != null && Localizer.instance != null)
-			okMessage = PopupManager.instance.showOkPopup(  Localizer.getString("scratchCard_winMelons", Utils.intToString(Configuration.LOGIN_REWARD)), string.Empty, null);
+			okMessage = PopupManager.instance.showOkPopup(  Localizer.getString("scratchCard_winMelons", new string[]{ Utils.intToString(Configuration.LOGIN_REWARD) }), string.Empty, null);
 	}
 	#endregion
 	

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Prime31;
 
 public class LocalNotificationsOperations : MonoBehaviour
 {

@@ -12,7 +12,7 @@ public class PathTaken : MonoBehaviour {
 	public GameObject nextModulePosition;
 	
 	// Used to determine the direction of the next branch
-	public enum Branch {ONE, TWO};
+	public enum Branch {ONE, TWO, Normal = ONE};
 	public Branch branch;
 	
 	private Module moduleScript;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NP.Utils.Text;
 
 public class TutorialTextShow : MonoBehaviour {
 

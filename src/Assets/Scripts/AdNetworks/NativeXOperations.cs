@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Prime31;
 
 public class NativeXOperations : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System;
+using Prime31;
 
 public class FriendHighscore : MonoBehaviour
 {
@@ -163,7 +164,7 @@ public class FriendHighscore : MonoBehaviour
 
 	private IEnumerator loadProfileImage( string path )
 	{
-		WWW www = new WWW( "file://" + Path.Combine( Application.persistentDataPath, path ) );
+		WWW www = new WWW( "file://" + System.IO.Path.Combine( Application.persistentDataPath, path ) );
 		yield return www;
 		
 		if( string.IsNullOrEmpty( www.error ) )

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using Prime31;
 
 public class EndGamePopup : MonoBehaviour
 {
@@ -239,7 +240,7 @@ public class EndGamePopup : MonoBehaviour
 	{
 		yield return new WaitForSeconds( 1 );
 		
-		string pathToImage = Path.Combine( Application.persistentDataPath, screenshotFilename );
+		string pathToImage = System.IO.Path.Combine( Application.persistentDataPath, screenshotFilename );
 		if( !File.Exists( pathToImage ) )
 		{
 			print( "there is no screenshot avaialable at path: "+pathToImage );
@@ -315,7 +316,7 @@ public class EndGamePopup : MonoBehaviour
 	{
 		GoalsData.setupCurrentGoals();
 		
-		string pathToImage = Path.Combine( Application.persistentDataPath, screenshotFilename );
+		string pathToImage = System.IO.Path.Combine( Application.persistentDataPath, screenshotFilename );
 		if( File.Exists( pathToImage ) )
 		{
 			File.Delete( pathToImage );

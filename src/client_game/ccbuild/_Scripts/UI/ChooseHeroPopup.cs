@@ -152,7 +152,7 @@ public class ChooseHeroPopup : MonoBehaviour
         SoundManager.playButton();
 
         PopupManager.instance.hudCam = Utils.getCamera("HudCam");
-        PopupManager.instance.showUpgradesPopup("onUpgradesClosed", this.gameObject, false);
+        PopupManager.instance.showUpgradesPopup("onUpgradesClosed", this.gameObject, false, null, false, string.Empty, null);
 	}
 
     public void onUpgradesClosed()

@@ -61,7 +61,7 @@ public class CompletedGoalsPopup : MonoBehaviour
         SoundManager.playButton();
 
         PopupManager.instance.hudCam = Utils.getCamera("HudCam");
-        PopupManager.instance.showYesNoPopup(Localizer.getString("completedGoals_resetWarningMsg"), "onResetYes", "onResetNo", this.gameObject);
+        PopupManager.instance.showYesNoPopup(Localizer.getString("completedGoals_resetWarningMsg"), "onResetYes", "onResetNo", this.gameObject, false);
     }
 
     public void onResetYes()

@@ -192,7 +192,7 @@ public class HeroChooserPopup : MonoBehaviour
 		
 		SoundManager.playButton();
 		PopupManager.instance.hudCam = Utils.getCamera("HudCam");
-		PopupManager.instance.showUpgradesPopup("onUpgradesClosed", gameObject);
+		PopupManager.instance.showUpgradesPopup("onUpgradesClosed", gameObject, false, null, false, string.Empty, null);
 		deactivatePopup();
 		
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
@@ -371,8 +371,8 @@ public class HeroChooserPopup : MonoBehaviour
 		if(fromSummary)
 		{
 			GameObject go = GameObject.Find("GameMainScript");
-			CharacterControl controller = go.GetComponent<CharacterControl>();
-			controller.setNewCharacter();
+			LevelController controller = go.GetComponent<LevelController>();
+			controller.updateCharacter();
 		}
 	}
 	
@@ -451,7 +451,7 @@ public class HeroChooserPopup : MonoBehaviour
 		
 		SoundManager.playButton();
 		PopupManager.instance.hudCam = Utils.getCamera("HudCam");
-		PopupManager.instance.showStorePopup("onStoreClosed", gameObject);
+		PopupManager.instance.showStorePopup("onStoreClosed", gameObject, false);
 	}
 	
 	private void onStoreClosed() 

@@ -1,0 +1,1 @@
+public enum CherryType { RED, YELLOW, GREEN }

@@ -1,0 +1,1 @@
+public enum DeathType { Collide, FallForward, FallLeft, FallRight }

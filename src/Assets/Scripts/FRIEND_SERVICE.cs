@@ -1,0 +1,1 @@
+public enum FRIEND_SERVICE { NONE, FACEBOOK, OTHER }

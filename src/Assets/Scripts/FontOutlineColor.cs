@@ -1,0 +1,1 @@
+public enum FontOutlineColor { Black, White }

@@ -1,0 +1,1 @@
+public enum BonusState { NO_MELONS_YET, GET_MELONS, RESET }

@@ -1,0 +1,1 @@
+public enum CARD_TYPE { FREE, PAID }

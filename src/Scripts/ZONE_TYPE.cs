@@ -1,0 +1,1 @@
+public enum ZONE_TYPE { GRASS, CAVE, NONE }

@@ -1,0 +1,2 @@
+public enum HAlign { Left, Right, Center }
+public enum VAlign { Top, Bottom, Center }

@@ -1,0 +1,1 @@
+public enum ScenesList { THE_FIRST, GAME, CHOOSE_HERO }
