@@ -112,6 +112,7 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
+	public class ParticleSystemRenderer : Renderer { }
 	public class LineRenderer : Renderer { }
 
 	public class Rigidbody : Component
@@ -382,6 +383,7 @@ namespace UnityEngine
 		public void Emit(int count) { particleCount += count; }
 		public void ClearParticles() { particleCount = 0; }
 	}
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
 		public struct Particle { public Vector3 position, velocity; public float lifetime, startLifetime, size; public Color32 color; }
@@ -404,6 +406,7 @@ namespace UnityEngine
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum TextAlignment { Left, Center, Right }
 	public class Font : Object { }
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
 	{
 		public string text = "";

@@ -93,7 +93,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); pendingActivation.Clear(); pendingDestroy.Clear();
 			coroutines.Clear(); invokes.Clear(); scenes.Clear(); overlapping.Clear(); pairs.Clear();
 			levelToLoad = null; loadedLevelName = ""; assetMode = false; loading = false;
-			Resources.clear(); Time.reset(); Input.endFrame(); PlayerPrefs.reload();
+			Resources.clear(); Time.reset(); Input.endFrame(); PlayerPrefs.reload(); Random.reseed();
 			Animation.all.Clear(); Camera.all.Clear(); Collider.all.Clear();
 		}
 

@@ -347,13 +347,13 @@ namespace UnityEngine
 	// Seedable: the stand-in seeds it from a setting (UNITY_RANDOM_SEED) or from the clock.
 	public static class Random
 	{
-		static System.Random rng = new System.Random(initialSeed());
+		static System.Random rng;
 		static int currentSeed;
-		static int initialSeed()
+		static Random() { reseed(); }
+		internal static void reseed()
 		{
 			int s;
-			currentSeed = int.TryParse(Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out s) ? s : Environment.TickCount;
-			return currentSeed;
+			seed = int.TryParse(Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out s) ? s : Environment.TickCount;
 		}
 		public static int seed { get { return currentSeed; } set { currentSeed = value; rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }

@@ -93,6 +93,7 @@ public static class Configuration
 	public static void currentLetter(int value) { PlayerPrefs.SetInt("currentLetter", value); }
 	public static int lastDayPlayed() { return PlayerPrefs.GetInt("lastDayPlayed", 0); }
 	public static void lastDayPlayed(int value) { PlayerPrefs.SetInt("lastDayPlayed", value); }
+	public static bool tryAgain() { return PlayerPrefsProxy.GetBool("tryAgain", false); }
 	public static void tryAgain(bool value) { PlayerPrefsProxy.SetBool("tryAgain", value); }
 
 	// Statistics
@@ -159,6 +160,7 @@ public static class Configuration
 
 	// Timestamps: seconds as Utils.getTimeStamp and ServerTime.serverTime give them
 	public static int bonusTimestamp() { return PlayerPrefs.GetInt("bonusTimestamp", 0); }
+	public static void bonusTimestamp(int value) { PlayerPrefs.SetInt("bonusTimestamp", value); }
 	public static int cardBonusTimestamp() { return PlayerPrefs.GetInt("cardBonusTimestamp", 0); }
 	public static void cardBonusTimestamp(int value) { PlayerPrefs.SetInt("cardBonusTimestamp", value); }
 	public static int juliusBonusTimestamp() { return PlayerPrefs.GetInt("juliusBonusTimestamp", 0); }
