@@ -11,7 +11,7 @@ namespace GameHost
 {
 	public static class Blank
 	{
-		// array fields that need a number of elements, "Type.field" -> length
+		// array fields that need a number of elements, "Type.field" -> length (sound lists get two clips)
 		public static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
 		{
 			{ "TrailSplineEffect.gObjTransform", 6 }, { "UpgradeGroup.bars", 5 }, { "HeroChooserPopup.charAnims", 4 },
@@ -33,7 +33,8 @@ namespace GameHost
 				object v = f.GetValue(c);
 				Array a = v as Array;
 				int n;
-				if (f.FieldType.IsArray && (a != null && a.Length > 0 || lengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) && (a = Array.CreateInstance(f.FieldType.GetElementType(), n)) != null))
+				if (!lengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n) && f.FieldType == typeof(AudioClip[])) n = 2;
+				if (f.FieldType.IsArray && (a != null && a.Length > 0 || n > 0 && (a = Array.CreateInstance(f.FieldType.GetElementType(), n)) != null))
 				{
 					for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(make(f.FieldType.GetElementType(), f.Name + i, c.gameObject, ref slot), i);
 					f.SetValue(c, a);
@@ -81,6 +82,14 @@ namespace GameHost
 			Vector3 p = row ? new Vector3(0, 4f - slot / 6 * 0.8f, 0) : new Vector3(-2f + slot % 6 * 0.8f, 4f - slot / 6 * 0.8f, 0);
 			slot += row ? 6 : 1;
 			return p;
+		}
+
+		// blank materials on every renderer of the objects that have none
+		public static void paint(IEnumerable<GameObject> roots)
+		{
+			foreach (GameObject root in roots)
+				foreach (Renderer r in root.GetComponentsInChildren<Renderer>(true))
+					if (r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = r.gameObject.name };
 		}
 
 		// a blank child; on the HUD layer a tappable one has a box collider

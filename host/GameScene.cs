@@ -108,6 +108,7 @@ namespace GameHost
 			gameHud.boldEffect.AddComponent<ParticleEmitter>();
 			Blank.fill(gameHud);
 			gameHud.countDownScr.gameObject.SetActive(false);
+			Blank.paint(new[] { hudGo });
 			hudGo.SetActive(false);
 
 			GameObject comboGo = hudObject("Combo", new Vector3(0, 0, 0.5f));
@@ -201,6 +202,7 @@ namespace GameHost
 			title.localizer = localizer;
 			title.balanceLoader = balanceLoader;
 			title.goalsLoader = goalsLoader;
+			Blank.paint(UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject));
 		}
 
 		// ---- prefabs and resources ----------------------------------------------------------
@@ -241,6 +243,7 @@ namespace GameHost
 
 			modules();
 			popupPrefabs();
+			Blank.paint(Resources.LoadAll("", typeof(GameObject)).Cast<GameObject>().Concat(popups.Values).Concat(new[] { obstaclePrefab }));
 		}
 
 		static GameObject pickup(string name)
@@ -381,7 +384,12 @@ namespace GameHost
 			popup<SettingsMenuPopup>("settingsPopupPrefab");
 			popup<StatisticsPopup>("statisticsPopupPrefab");
 			popup<PausePopup>("pausePopupPrefab", typeof(PauseGoals));
-			popup<ContinuePopup>("continuePopupPrefab");
+			ContinuePopup continuePopup = popup<ContinuePopup>("continuePopupPrefab");
+			continuePopup.continueButton.SetActive(false);
+			GameObject like = Blank.child(continuePopup.gameObject, "likeButton", new Vector3(-1.2f, -3.2f, 0), true);
+			Blank.fill(like.AddComponent<LikeButton>()).popup = continuePopup;
+			GameObject plusOne = Blank.child(continuePopup.gameObject, "plusOneButton", new Vector3(1.2f, -3.2f, 0), true);
+			Blank.fill(plusOne.AddComponent<PlusOneButton>()).popup = continuePopup;
 			popup<YesNoPopup>("yesNoPopupPrefab");
 			popup<EndGamePopup>("endGamePopupPrefab");
 			popup<StorePopup>("storePopupPrefab");
@@ -394,7 +402,12 @@ namespace GameHost
 			popup<ScratchPopup>("coinSurprisePrefab");
 			popup<HeroChooserPopup>("chooseBugPopupPrefab");
 			popup<FriendsPopup>("friendsPopupPrefab");
-			popup<TreasureBoxPopup>("treasureBoxPopupPrefab");
+			TreasureBoxPopup boxes = popup<TreasureBoxPopup>("treasureBoxPopupPrefab");
+			Animation open = animations(boxes.box, "Open");
+			open.clip = open["Open"].clip;
+			foreach (GameObject bonus in new[] { boxes.cherry, boxes.melon, boxes.turbo }) bonus.SetActive(false);
+			boxes.background.transform.localPosition = new Vector3(0, 0, 0.5f);
+			boxes.background.GetComponent<BoxCollider>().size = new Vector3(5, 9, 0.05f);
 			popup<EndGameLoginPopup>("sharePopupPrefab");
 			popup<LoginPopup>("loginPopupPrefab");
 			popup<RatePopup>("ratePopupPrefab");

@@ -38,7 +38,7 @@ namespace GameHost
 			Engine.reset();
 			GameScene.register();
 			Engine.loadScene(Scenes.GAME);
-			for (int i = 0; i < 300 && !GameScene.titleReady(); i++) frame();
+			for (int i = 0; i < 300 && (!GameScene.titleReady() || WWW.inFlight > 0); i++) frame();
 		}
 
 		public void stop()
@@ -47,11 +47,11 @@ namespace GameHost
 			server.stop();
 		}
 
-		// one frame; a little real time passes too, for the answers of the local server
+		// one frame; while a request is out, real time passes too, for the server's answer
 		void frame()
 		{
 			Engine.step();
-			if (Engine.frame % 10 == 0) Thread.Sleep(1);
+			if (WWW.inFlight > 0) Thread.Sleep(2);
 		}
 		public void run(float seconds)
 		{
@@ -93,21 +93,25 @@ namespace GameHost
 				.Where(go => go.name == name).OrderByDescending(go => go.collider != null).ThenByDescending(go => go.GetInstanceID()).FirstOrDefault();
 		}
 
-		// the screen point where a camera sees the object's collider (HUD camera first)
+		// a screen point where a camera sees the object's collider uncovered (HUD camera first)
 		static bool aim(GameObject go, out Vector2 point, out Camera camera)
 		{
 			point = Vector2.zero;
 			camera = null;
-			Vector3 centre = go.collider != null ? go.collider.bounds.center : go.transform.position;
+			Bounds b = go.collider != null ? go.collider.bounds : new Bounds(go.transform.position, Vector3.zero);
+			var samples = new List<Vector3> { b.center };
+			for (int i = 0; i < 25; i++) samples.Add(b.center + Vector3.Scale(b.extents, new Vector3((i % 5 - 2) / 2.5f, (i / 5 - 2) / 2.5f, 0)));
 			foreach (Camera cam in Camera.allCameras.OrderBy(c => c.name == "HudCam" ? 0 : 1))
-			{
-				Vector3 s = cam.WorldToScreenPoint(centre);
-				if (s.z <= cam.nearClipPlane || s.x < 0 || s.y < 0 || s.x > Screen.width || s.y > Screen.height) continue;
-				point = s;
-				camera = cam;
-				return true;
-			}
-			return false;
+				foreach (Vector3 w in samples)
+				{
+					Vector3 s = cam.WorldToScreenPoint(w);
+					if (s.z <= cam.nearClipPlane || s.x < 0 || s.y < 0 || s.x > Screen.width || s.y > Screen.height) continue;
+					RaycastHit hit;
+					bool seen = go.collider == null || Physics.Raycast(cam.ScreenPointToRay(s), out hit, 1000f, 1 << go.layer) && hit.collider == go.collider;
+					if (camera == null || seen) { point = s; camera = cam; }
+					if (seen) return true;
+				}
+			return camera != null;
 		}
 
 		string tap(string name)
@@ -119,7 +123,7 @@ namespace GameHost
 			if (!aim(go, out p, out cam)) return "'" + name + "' is not in view";
 			string note = "";
 			RaycastHit hit;
-			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, 1 << go.layer) && hit.collider.gameObject != go) note = "'" + name + "' is covered by '" + hit.collider.gameObject.name + "'";
+			if (go.collider != null && Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, 1 << go.layer) && hit.collider != go.collider) note = "'" + name + "' is covered by '" + hit.collider.gameObject.name + "'";
 			Input.touch(p, TouchPhase.Began); frame();
 			Input.touch(p, TouchPhase.Ended); frame();
 			run(0.2f);

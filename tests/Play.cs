@@ -38,11 +38,13 @@ public class Play : IDisposable
 	// tap play and wait for the camera's flight to end: the bug runs
 	public Play run() { Do("tap playButton", "wait 3.5"); Assert.False(LevelController.instance.paused); return this; }
 	public static GameObject player { get { return LevelController.instance.character; } }
-	// one of the modules' obstacles, put on the track right in front of the bug
+	// one of the modules' obstacles, put on the track right in front of the bug as Module places them
 	public GameObject obstacleAhead(float metres)
 	{
 		GameObject prefab = the<Module>().obstaclesPrefabs[0];
-		return (GameObject)UnityEngine.Object.Instantiate(prefab, player.transform.position + player.transform.forward * metres, player.transform.rotation);
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, player.transform.position + player.transform.forward * metres, player.transform.rotation);
+		foreach (CollisionObject co in go.GetComponentsInChildren<CollisionObject>()) co.shieldable = true;
+		return go;
 	}
 
 	public static T the<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

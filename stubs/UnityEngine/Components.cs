@@ -151,6 +151,8 @@ namespace UnityEngine
 		internal bool raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
+			Vector3 ls = transform.lossyScale;
+			if (ls.x == 0 || ls.y == 0 || ls.z == 0) return false;
 			Vector3 o = transform.InverseTransformPoint(ray.origin) - localCenter;
 			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - localCenter - o;
 			Vector3 e = localSize * 0.5f;

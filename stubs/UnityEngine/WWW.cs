@@ -33,6 +33,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<Tuple<byte[], string>> request;
+		static int requests;
+		// stand-in API: requests not answered yet (the host lets real time pass for them)
+		public static int inFlight { get { return requests; } }
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
@@ -41,7 +44,8 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			this.url = url;
-			request = Task.Run(() => fetch(url, postData, headers));
+			System.Threading.Interlocked.Increment(ref requests);
+			request = Task.Run(() => fetch(url, postData, headers)).ContinueWith(t => { System.Threading.Interlocked.Decrement(ref requests); return t.Result; });
 		}
 
 		static async Task<Tuple<byte[], string>> fetch(string url, byte[] postData, Hashtable headers)

@@ -1,0 +1,243 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 1 to 11: the start and a run, played through the host as a player would.
+public class RunTests
+{
+	static GameObject pickupAhead(string prefab, float metres)
+	{
+		Transform bug = Play.player.transform;
+		return (GameObject)Object.Instantiate(Resources.Load(prefab), bug.position + bug.forward * metres + Vector3.up * 0.1f, bug.rotation);
+	}
+
+	[Fact]
+	public void job1_startLoadsTheGameAndShowsTheTitle()
+	{
+		using (Play p = new Play())
+		{
+			string screen = p.look();
+			foreach (string button in new[] { "playButton", "menuButton", "chooseBugButton", "coinButton", "friendsButton" })
+				Assert.Contains("titleScreen/" + button, screen);
+			Assert.Equal("OK", Localizer.getString("popup_ok"));
+			Assert.Equal(3, GoalsData.CURRENT_GOAL_IDS.Count(g => g != null));
+			Assert.Equal(CONNECTION_STATE.SUCCESS, ServerTime.instance.conState);
+			Assert.NotEmpty(AdsManager.AD_PROVIDERS_LIST);
+			Assert.NotNull(((Hashtable)CharacterData.BUGS_DATA["bug1"])["bonusFlash"]);
+			Assert.Null(GameObject.Find("GPULoader"));
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job2_runCountsDistanceAndScoreOnTheHud()
+	{
+		using (Play p = new Play().run())
+		{
+			p.Do("wait 5");
+			LevelController level = LevelController.instance;
+			Assert.True(level.distancePassed > 15);
+			string screen = p.look();
+			Assert.Contains("metersLabel: \"" + (int)level.distancePassed + "m\"", screen);
+			Assert.Contains("scoreLabel: \"" + Utils.intToString(LevelUtils.score((int)level.distancePassed, level.cherries)) + "\"", screen);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job2_firstRunIsTheTutorial()
+	{
+		using (Play p = new Play(returningPlayer: false).run())
+		{
+			p.Do("wait 4");
+			Assert.Contains("TutorialText: \"" + Localizer.getString("tutorial_tutorial") + "\"", p.look());
+			Assert.Equal(0, (int)LevelController.instance.distancePassed);
+			p.Do("wait 6");
+			Assert.True(Configuration.tutorialPassed());
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job3_swipesChangeLaneAndJump()
+	{
+		using (Play p = new Play().run())
+		{
+			Assert.Equal(1, LevelController.getCurrentPath());
+			p.Do("swipe right", "wait 0.5");
+			Assert.Equal(2, LevelController.getCurrentPath());
+			p.Do("swipe left", "swipe left", "wait 0.5");
+			Assert.Equal(0, LevelController.getCurrentPath());
+			p.Do("swipe up");
+			Assert.True(Play.player.GetComponent<Character>().isJumping);
+			p.Do("wait 1");
+			Assert.False(Play.player.GetComponent<Character>().isJumping);
+			p.noExceptions();
+		}
+	}
+
+	static GameObject[] cherriesAhead(int count, float from, float spacing)
+	{
+		Transform bug = Play.player.transform;
+		return Enumerable.Range(0, count).Select(i => CherryPool.instance.getRedCherry(bug.position + bug.forward * (from + i * spacing) + Vector3.up * 0.1f, bug.rotation)).ToArray();
+	}
+
+	[Fact]
+	public void job4_cherriesMelonsAndCombos()
+	{
+		using (Play p = new Play().run())
+		{
+			LevelController level = LevelController.instance;
+			int before = level.cherries;
+			GameObject[] row = cherriesAhead(11, 0.5f, 0.4f);
+			p.Do("wait 1.5");
+			Assert.All(row, c => Assert.False(c.collider.enabled));
+			Assert.True(level.cherries >= before + 10);
+			Assert.True(level.maxCombos >= 1);
+			Assert.Contains("cherriesLabel: \"" + Utils.intToString(level.cherries) + "\"", p.look());
+			int melons = Configuration.melons();
+			pickupAhead("Melon", 0.5f);
+			p.Do("wait 0.5");
+			Assert.Equal(melons + 1, Configuration.melons());
+			Assert.Equal(1, level.melons);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job5_magnetPullsCherriesFromOtherLanes()
+	{
+		using (Play p = new Play().run())
+		{
+			LevelController level = LevelController.instance;
+			pickupAhead("Magnet", 0.4f);
+			p.Do("wait 0.3");
+			Assert.True(Play.player.GetComponent<Character>().gotMagnet);
+			Assert.Contains("GameHUD/magnetIcon", p.look());
+			Transform bug = Play.player.transform;
+			GameObject aside = CherryPool.instance.getRedCherry(bug.position + bug.forward * 2f + bug.right * 0.5f + Vector3.up * 0.1f, bug.rotation);
+			p.Do("wait 1");
+			Assert.False(aside.collider.enabled);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job5_shieldKeepsTheBugRunningThroughAnObstacle()
+	{
+		using (Play p = new Play().run())
+		{
+			pickupAhead("Shield", 0.4f);
+			p.Do("wait 0.3");
+			Assert.True(ShieldController.instance.hasShield);
+			p.obstacleAhead(0.6f);
+			p.Do("wait 1");
+			Assert.False(Play.player.GetComponent<Character>().dead);
+			Assert.False(LevelController.instance.paused);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job5_turboButtonSpendsATurboAndSpeedsUp()
+	{
+		using (Play p = new Play(before: () => Configuration.lightnings(1)).run())
+		{
+			Vector3 start = Play.player.transform.position;
+			p.Do("wait 1");
+			float normal = Vector3.Distance(start, Play.player.transform.position);
+			p.Do("tap lightningButton");
+			Assert.True(Play.player.GetComponent<Character>().gotLightning);
+			Assert.Equal(0, Configuration.lightnings());
+			Assert.Equal(1, LevelController.instance.usedFlashes);
+			p.Do("wait 0.5");
+			start = Play.player.transform.position;
+			p.Do("wait 1");
+			Assert.True(Vector3.Distance(start, Play.player.transform.position) > normal + 2);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job6_mistAndDrunkPowerDowns()
+	{
+		using (Play p = new Play().run())
+		{
+			pickupAhead("Mist", 0.4f);
+			p.Do("wait 2.5");
+			Assert.True(MistController.instance.hasMist);
+			Assert.Equal(4f, RenderSettings.fogEndDistance, 2);
+			pickupAhead("Drunken", 0.4f);
+			p.Do("wait 0.5");
+			Assert.True(DrunkController.instance.hasDrunk);
+			p.Do("swipe left", "wait 0.3");
+			Assert.Equal(2, LevelController.getCurrentPath());
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job9_obstacleEndsInTheContinueOfferAndMelonsSaveTheBug()
+	{
+		using (Play p = new Play(before: () => Configuration.melons(3)).run())
+		{
+			p.obstacleAhead(0.6f);
+			p.Do("wait 1.5");
+			Assert.True(Play.player.GetComponent<Character>().dead);
+			Assert.Contains("requiredMelonsText: \"x1\"", p.look());
+			p.Do("tap saveMeButton");
+			Assert.Equal(2, Configuration.melons());
+			p.Do("wait 4");
+			Assert.False(Play.player.GetComponent<Character>().dead);
+			Assert.False(LevelController.instance.paused);
+			Assert.Equal(1, LevelController.instance.saveMeUsed);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job10_endOfRunSavesStatsOpensTheBoxesAndShowsTheScore()
+	{
+		using (Play p = new Play().run())
+		{
+			pickupAhead("MysteryBox", 0.4f);
+			p.Do("wait 3");
+			LevelController level = LevelController.instance;
+			Assert.Equal(1, level.treasureBoxes);
+			int cherries = Configuration.cherries() + level.cherries;
+			p.obstacleAhead(0.6f);
+			p.Do("wait 7.5");
+			Assert.Equal(1, Configuration.totalGames());
+			Assert.Equal((int)level.distancePassed, Configuration.longestRun());
+			Assert.Equal(cherries, Configuration.cherries());
+			Assert.Contains("TreasureBoxPopup(Clone)/background", p.look());
+			p.Do("tap background", "wait 3", "tap background", "wait 1");
+			string screen = p.look();
+			Assert.DoesNotContain("TreasureBoxPopup", screen);
+			Assert.Contains("EndGamePopup(Clone)/scoreText: \"" + Utils.intToString(LevelUtils.score((int)level.distancePassed, level.cherries)) + "\"", screen);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job11_pauseResumeAndQuitToTheTitle()
+	{
+		using (Play p = new Play().run())
+		{
+			p.Do("tap pauseButton");
+			Assert.True(LevelController.instance.paused);
+			Assert.Equal(0, Time.timeScale);
+			Assert.Contains("PausePopup(Clone)/resumeButton", p.look());
+			p.Do("tap resumeButton", "wait 3");
+			Assert.False(LevelController.instance.paused);
+			Assert.Equal(1, Time.timeScale);
+			p.Do("tap pauseButton", "tap homeButton");
+			Assert.Contains("YesNoPopup(Clone)/yesButton", p.look());
+			p.Do("tap yesButton", "wait 3");
+			Assert.Contains("titleScreen/playButton", p.look());
+			Assert.True(LevelController.instance.paused);
+			p.noExceptions();
+		}
+	}
+}
