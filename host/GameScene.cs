@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace GameHost
 {
-	public static class GameScene
+	public static partial class GameScene
 	{
 		static int hud;
 		static GameObject obstaclePrefab;
@@ -380,9 +380,10 @@ namespace GameHost
 		// every popup PopupManager holds: its component and blank labels and buttons
 		static void popupPrefabs()
 		{
-			popup<MainMenuPopup>("mainMenuPrefab", typeof(MenuAnimation));
-			popup<SettingsMenuPopup>("settingsPopupPrefab");
-			popup<StatisticsPopup>("statisticsPopupPrefab");
+			menuScreens();
+			storeScreens();
+			heroScreens();
+			friendScreens();
 			popup<PausePopup>("pausePopupPrefab", typeof(PauseGoals));
 			ContinuePopup continuePopup = popup<ContinuePopup>("continuePopupPrefab");
 			continuePopup.continueButton.SetActive(false);
@@ -392,25 +393,13 @@ namespace GameHost
 			Blank.fill(plusOne.AddComponent<PlusOneButton>()).popup = continuePopup;
 			popup<YesNoPopup>("yesNoPopupPrefab");
 			popup<EndGamePopup>("endGamePopupPrefab");
-			popup<StorePopup>("storePopupPrefab");
-			popup<UpgradesPopup>("upgradesPopupPrefab");
-			popup<GoalsPopup>("goalsPopupPrefab");
-			popup<CompletedGoalsPopup>("completedGoalsPopupPrefab");
 			popup<OkPopup>("okPopupPrefab");
-			popup<BonusPopup>("bonusPrefab");
-			popup<FreePopup>("freePopupPrefab");
-			popup<ScratchPopup>("coinSurprisePrefab");
-			popup<HeroChooserPopup>("chooseBugPopupPrefab");
-			popup<FriendsPopup>("friendsPopupPrefab");
 			TreasureBoxPopup boxes = popup<TreasureBoxPopup>("treasureBoxPopupPrefab");
 			Animation open = animations(boxes.box, "Open");
 			open.clip = open["Open"].clip;
 			foreach (GameObject bonus in new[] { boxes.cherry, boxes.melon, boxes.turbo }) bonus.SetActive(false);
 			boxes.background.transform.localPosition = new Vector3(0, 0, 0.5f);
 			boxes.background.GetComponent<BoxCollider>().size = new Vector3(5, 9, 0.05f);
-			popup<EndGameLoginPopup>("sharePopupPrefab");
-			popup<LoginPopup>("loginPopupPrefab");
-			popup<RatePopup>("ratePopupPrefab");
 		}
 		static T popup<T>(string field, params Type[] more) where T : MonoBehaviour
 		{
