@@ -240,4 +240,41 @@ public class RunTests
 			p.noExceptions();
 		}
 	}
+
+	[Fact]
+	public void job7_caveUnlocksAtLevelThreeAndItsTriggerTurnsTheZone()
+	{
+		using (Play p = new Play(before: () => { foreach (string g in new[] { "goal1", "goal2", "goal3", "goal4" }) Configuration.passedGoal(g, true); }).run())
+		{
+			Assert.Equal(3, LevelUtils.getRealLevel());
+			Assert.True(ZoneController.instance.isZoneUnlocked(ZONE_TYPE.CAVE));
+			Assert.Equal(ZONE_TYPE.GRASS, ZoneController.instance.currentZone);
+			p.Do("wait 30");
+			Assert.True(LevelController.instance.distancePassed > 100);
+			Assert.Equal(ZONE_TYPE.CAVE, ZoneController.instance.currentZone);
+			Assert.Equal(ZoneController.instance.caveFogColor, RenderSettings.fogColor);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job8_lastLetterOfTheDailyWordGivesItsBonus()
+	{
+		using (Play p = new Play().run())
+		{
+			string word = DailyChallengeSystem.WORDS_LIST[DailyChallengeSystem.instance.currentWordIndex];
+			Configuration.currentLetter(word.Length - 1);
+			LevelController level = LevelController.instance;
+			pickupAhead("LetterTile", 0.4f);
+			p.Do("wait 0.3");
+			int cherries = level.cherries;
+			p.Do("wait 0.3");
+			Assert.Equal(word.Length, Configuration.currentLetter());
+			Assert.True(level.cherries >= word.Length * DailyChallengeSystem.DCS_LETER_AWARD);
+			string screen = p.look();
+			Assert.Contains("LetterTiles/letters: \"" + string.Join(" ", word.ToUpper().ToCharArray()), screen);
+			Assert.Contains("dailyChallengeCompletedBonus/bonus: \"+" + Utils.intToString(word.Length * DailyChallengeSystem.DCS_LETER_AWARD) + "\"", screen);
+			p.noExceptions();
+		}
+	}
 }

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+// The saved state (Configuration in PlayerPrefs) and the end-of-run bookkeeping.
+public class SaveTests
+{
+	[Fact]
+	public void savedStateSurvivesARestart()
+	{
+		using (Play p = new Play().run())
+		{
+			Object.Instantiate(Resources.Load("Melon"), Play.player.transform.position + Play.player.transform.forward * 0.4f + Vector3.up * 0.1f, Quaternion.identity);
+			p.Do("wait 0.5");
+			Assert.Equal(1, Configuration.melons());
+			using (Play again = p.restart())
+			{
+				Assert.Equal(1, Configuration.melons());
+				Assert.True(Configuration.tutorialPassed());
+				Assert.Contains("titleScreen/playButton", again.look());
+				again.noExceptions();
+			}
+		}
+	}
+
+	[Fact]
+	public void endOfRunMarksAMetSingleRunGoalAndAddsToAMultipleRunGoal()
+	{
+		using (Play p = new Play(before: () => { Configuration.passedGoal("goal1", true); Configuration.lightnings(1); }).run())
+		{
+			Assert.Equal(new[] { "goal2", "goal3", "goal4" }, GoalsData.CURRENT_GOAL_IDS);
+			p.Do("tap lightningButton", "wait 7");
+			p.obstacleAhead(0.6f);
+			p.Do("wait 7.5");
+			Assert.True(Configuration.passedGoal("goal3"));
+			Assert.False(Configuration.passedGoal("goal2"));
+			Assert.Equal((int)LevelController.instance.distancePassed, Configuration.distanceMultipleRuns());
+			p.noExceptions();
+		}
+	}
+}
