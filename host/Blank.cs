@@ -61,7 +61,7 @@ namespace GameHost
 				&& t.GetField("instance", BindingFlags.Static | BindingFlags.Public) == null)
 			{
 				bool widget = typeof(MonoBehaviour).IsAssignableFrom(t) && t != typeof(CCText);
-				GameObject go = child(parent, name, place(top, ref slot, widget), !typeof(Renderer).IsAssignableFrom(t) && t != typeof(TextMesh) && t != typeof(CCText));
+				GameObject go = child(parent, name, place(top, ref slot, widget), widget);
 				Component c = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
 				if (widget) fill(c);
 				return c;
@@ -92,7 +92,7 @@ namespace GameHost
 					if (r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = r.gameObject.name };
 		}
 
-		// a blank child; on the HUD layer a tappable one has a box collider
+		// a blank child; on the HUD layer a tappable one (a button or a widget) has a box collider
 		public static GameObject child(GameObject parent, string name, Vector3 position, bool tappable)
 		{
 			GameObject go = new GameObject(name);

@@ -108,6 +108,7 @@ namespace GameHost
 			gameHud.boldEffect.AddComponent<ParticleEmitter>();
 			Blank.fill(gameHud);
 			gameHud.countDownScr.gameObject.SetActive(false);
+			gameHud.newHighscoreScript.gameObject.SetActive(false);
 			gameHud.dailyChallengeCompletedBonus.cherry.SetActive(false);
 			gameHud.dailyChallengeCompletedBonus.bonus.gameObject.SetActive(false);
 			Blank.paint(new[] { hudGo });
