@@ -109,6 +109,7 @@ namespace GameHost
 			Blank.fill(gameHud);
 			gameHud.countDownScr.gameObject.SetActive(false);
 			gameHud.newHighscoreScript.gameObject.SetActive(false);
+			gameHud.friendScore.avatar.AddComponent<MeshRenderer>();
 			gameHud.dailyChallengeCompletedBonus.cherry.SetActive(false);
 			gameHud.dailyChallengeCompletedBonus.bonus.gameObject.SetActive(false);
 			Blank.paint(new[] { hudGo });
@@ -137,6 +138,8 @@ namespace GameHost
 			music.gameObject.AddComponent<BackgroundMusic>();
 			Localizer localizer = add<Localizer>("Localizer");
 			localizer.enXml = text("en.xml");
+			// only the English file ships: it holds every language's place, as the default branch reads it
+			foreach (var f in typeof(Localizer).GetFields().Where(f => f.FieldType == typeof(TextAsset))) f.SetValue(localizer, localizer.enXml);
 			localizer.gameObject.AddComponent<LocalNotificationsOperations>();
 			Blank.fill(add<FontLocalizer>("FontLocalizer"));
 			add<ShieldController>("ShieldController");
@@ -395,7 +398,9 @@ namespace GameHost
 			GameObject plusOne = Blank.child(continuePopup.gameObject, "plusOneButton", new Vector3(1.2f, -3.2f, 0), true);
 			Blank.fill(plusOne.AddComponent<PlusOneButton>()).popup = continuePopup;
 			popup<YesNoPopup>("yesNoPopupPrefab");
-			popup<EndGamePopup>("endGamePopupPrefab");
+			// the summary's goal texts fade out and in with their CCTextProperties when a goal is replaced
+			foreach (Goal goal in popup<EndGamePopup>("endGamePopupPrefab").summaryGoals.currentGoalsScr)
+				foreach (CCText text in new[] { goal.goalName, goal.goalDescrtiption }) text.gameObject.AddComponent<CCTextProperties>();
 			popup<OkPopup>("okPopupPrefab");
 			TreasureBoxPopup boxes = popup<TreasureBoxPopup>("treasureBoxPopupPrefab");
 			Animation open = animations(boxes.box, "Open");

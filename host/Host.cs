@@ -38,7 +38,10 @@ namespace GameHost
 			Engine.reset();
 			GameScene.register();
 			Engine.loadScene(Scenes.GAME);
-			for (int i = 0; i < 300 && (!GameScene.titleReady() || WWW.inFlight > 0); i++) frame();
+			for (int i = 0; i < 300 && !GameScene.titleReady(); i++) frame();
+			// the title waits for the server's first answers as a device on the network would
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); WWW.inFlight > 0 && clock.ElapsedMilliseconds < 5000; ) frame();
+			frame();
 		}
 
 		public void stop()

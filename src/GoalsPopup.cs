@@ -71,6 +71,7 @@ public class GoalsPopup : MonoBehaviour
 	{
 		Configuration.lastScreen(FlurryEvents.SCREEN_GOALS);
 		setupGoals();
+		multiplierText.Text = "x" + LevelUtils.multiplier();
 		levelGroup.setupLevel();
 		MenuAnimation anim = this.gameObject.GetComponent<MenuAnimation>();
 		anim.startAnimation();

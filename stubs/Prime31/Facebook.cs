@@ -3,6 +3,8 @@
 // LoginButton, LikeButton, InviteButton, EndGameLoginPopup). No Facebook here: login opens a local
 // session for a local player, Graph requests answer from that session (no likes, no friends, no app
 // requests, the score posted last), dialogs and wall posts are printed and reported as not sent.
+// The session is the device's (the folder UNITY_DATA_DIR names): it outlives a restart of the
+// program, as the SDK keeps its token, and another device starts logged out.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -102,12 +104,23 @@ namespace Prime31
 	public class Facebook
 	{
 		internal const string localId = "local-player", localName = "Local Player";
-		internal static readonly List<string> permissions = new List<string>();
-		static int? postedScore;
+		class Session { public string accessToken; public readonly List<string> permissions = new List<string>(); public int? postedScore; }
+		static readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+		static Session session
+		{
+			get {
+				string device = Environment.GetEnvironmentVariable("UNITY_DATA_DIR") ?? "";
+				Session s;
+				if (!sessions.TryGetValue(device, out s)) sessions[device] = s = new Session();
+				return s;
+			}
+		}
+		internal static List<string> permissions { get { return session.permissions; } }
+		static int? postedScore { get { return session.postedScore; } set { session.postedScore = value; } }
 
 		public static Facebook instance = new Facebook();
 		public bool debugRequests { get; set; }
-		public string accessToken { get; set; }
+		public string accessToken { get { return session.accessToken; } set { session.accessToken = value; } }
 
 		bool loggedIn { get { return !string.IsNullOrEmpty(accessToken); } }
 

@@ -3,6 +3,8 @@
 // FriendScore, FriendHighscore, PlusOneButton). No Google here: authenticate signs in a local
 // player; leaderboards keep the scores submitted to them (best per leaderboard id, in memory) and
 // give them back when loaded. The native leaderboard screen and profile images do not exist here.
+// Sign-in and scores are the device's (the folder UNITY_DATA_DIR names): a restart of the program
+// stays signed in, as Play Games does, and another device starts signed out.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -44,8 +46,19 @@ namespace Prime31
 	public static class PlayGameServices
 	{
 		const string localId = "local-player", localName = "Local Player";
-		static bool signedIn;
-		static readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>(); // leaderboard id -> local player's best
+		class Account { public bool signedIn; public readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>(); } // leaderboard id -> local player's best
+		static readonly Dictionary<string, Account> devices = new Dictionary<string, Account>();
+		static Account account
+		{
+			get {
+				string device = Environment.GetEnvironmentVariable("UNITY_DATA_DIR") ?? "";
+				Account a;
+				if (!devices.TryGetValue(device, out a)) devices[device] = a = new Account();
+				return a;
+			}
+		}
+		static bool signedIn { get { return account.signedIn; } set { account.signedIn = value; } }
+		static Dictionary<string, long> leaderboards { get { return account.leaderboards; } }
 
 		public static bool isSignedIn() { return signedIn; }
 

@@ -30,7 +30,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		int index(int x, int y) { x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1); return y * w + x; }
 		public Color GetPixel(int x, int y) { return pixels[index(x, y)]; }
-		public void SetPixel(int x, int y, Color c) { pixels[index(x, y)] = c; }
+		public void SetPixel(int x, int y, Color c) { pixels[index(x, y)] = (Color32)c; } // 8 bits a channel: clamped to 0..1, as Unity stores it
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{

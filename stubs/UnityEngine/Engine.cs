@@ -95,6 +95,7 @@ namespace UnityEngine
 			levelToLoad = null; loadedLevelName = ""; assetMode = false; loading = false;
 			Resources.clear(); Time.reset(); Input.endFrame(); PlayerPrefs.reload(); Random.reseed();
 			Animation.all.Clear(); Camera.all.Clear(); Collider.all.Clear();
+			AudioListener.volume = 1f; AudioListener.pause = false; RenderSettings.fogColor = Color.gray;
 		}
 
 		static MonoBehaviour[] liveBehaviours() { behaviours.RemoveAll(b => b.destroyed); return behaviours.ToArray(); }

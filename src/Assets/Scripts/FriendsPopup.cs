@@ -213,7 +213,7 @@ public class FriendsPopup : MonoBehaviour
 
     public void onLoginPopupClosed(bool usingCloseButton)
     {
-        Configuration.lastScreen(FlurryEvents.SCREEN_SUMMARY_LOGIN);
+        Configuration.lastScreen(FlurryEvents.SCREEN_FRIENDS);
 
         if (usingCloseButton)
         {

@@ -7,6 +7,7 @@ public class FruitsBuyQuantity : MonoBehaviour
     public string id;
     public CCText fruitsQuantityText;
     public CCText description;
+    public VerticalScroller scroller;
 
     static Dictionary<string, int> cb;
 
@@ -110,5 +111,20 @@ public class FruitsBuyQuantity : MonoBehaviour
         {
             fruitsQuantityText.Text = Localizer.getString("buyFruits_melons", new string[1] { "20" });
         }
+
+        InteractionUtils.addObject(gameObject, "onBuyPressed", gameObject, Utils.getCamera("HudCam"));
+    }
+
+    void onBuyPressed()
+    {
+        if (scroller.isMoved()) return;
+        SoundManager.playBuy();
+        PurchaseOperations.instance.hudCam = Utils.getCamera("HudCam");
+        PurchaseOperations.instance.buyProduct(id, 1, null, null);
+    }
+
+    void OnDestroy()
+    {
+        InteractionUtils.removeObject(gameObject);
     }
 }

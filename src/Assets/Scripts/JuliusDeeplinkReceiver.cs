@@ -3,7 +3,8 @@ using System.Collections;
 
 public class JuliusDeeplinkReceiver : MonoBehaviour {
 
-	void Start () {
+	IEnumerator Start () {
+		while (ServerTime.instance.conState == CONNECTION_STATE.PENDING) yield return null;
 		#if UNITY_ANDROID && !UNITY_EDITOR
 		try{
 			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))

@@ -76,6 +76,7 @@ public class ScratchPopup : MonoBehaviour
         itemsToSpawn = new ScratchItem[rows * columns];
 
         possibleTypes = (SCRATCH_TYPE[])Enum.GetValues(typeof(SCRATCH_TYPE));
+        BonusSystem.instance.tryGiveCardBonus();
         setCurrentCardType();
         calcWinType();
         createGrid(false);

@@ -7,6 +7,7 @@ public class StorePopup : MonoBehaviour {
 	public GameObject callbackTarget;
 	
 	public GameObject closeButton;
+	public GameObject freeButton;
 	public VerticalScroller scroller;
 	[HideInInspector]
 	public bool scrollToMelons = false;
@@ -21,6 +22,7 @@ public class StorePopup : MonoBehaviour {
 		buyFruitsText.Text = Localizer.getString("buyFruits_buyFruits");
 		
 		InteractionUtils.addObject(closeButton, "onClosePressed", this.gameObject, Utils.getCamera("HudCam"));
+		InteractionUtils.addObject(freeButton, "onFreePressed", this.gameObject, Utils.getCamera("HudCam"));
 		
 		if(scrollToMelons) {
 			scroller.initialPosY = 15f;
@@ -53,5 +55,6 @@ public class StorePopup : MonoBehaviour {
 	
 	void OnDestroy() {
 		InteractionUtils.removeObject(closeButton);
+		InteractionUtils.removeObject(freeButton);
 	}
 }
