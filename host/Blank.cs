@@ -14,10 +14,8 @@ namespace GameHost
 		// array fields that need a number of elements, "Type.field" -> length (sound lists get two clips)
 		public static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
 		{
-			{ "TrailSplineEffect.gObjTransform", 6 }, { "UpgradeGroup.bars", 5 }, { "HeroChooserPopup.charAnims", 4 },
-			{ "SlidingIcons.icons", 4 }, { "NewHighScoreAnimation.highScoreLetters", 12 }, { "GoalsPopup.currentGoalsScr", 3 },
+			{ "UpgradeGroup.bars", 5 }, { "NewHighScoreAnimation.highScoreLetters", 12 },
 			{ "PauseGoals.currentGoalsScr", 3 }, { "SummaryGoals.currentGoalsScr", 3 }, { "SummaryGoals.effects", 3 },
-			{ "ChooseHeroPopup.characters", 4 }, { "MenuAnimation.objectsToAnimate", 2 },
 		};
 		// types that are never made here: cameras and scene singletons are wired by the scene, popups are prefabs
 		static readonly Type[] wired = { typeof(Camera), typeof(LevelController), typeof(CameraFlollow), typeof(Character), typeof(GameHud), typeof(Module) };

@@ -393,6 +393,7 @@ namespace GameHost
 			popup<PausePopup>("pausePopupPrefab", typeof(PauseGoals));
 			ContinuePopup continuePopup = popup<ContinuePopup>("continuePopupPrefab");
 			continuePopup.continueButton.SetActive(false);
+			continuePopup.watchVideoText.transform.parent = continuePopup.watchVideo.transform;
 			GameObject like = Blank.child(continuePopup.gameObject, "likeButton", new Vector3(-1.2f, -3.2f, 0), true);
 			Blank.fill(like.AddComponent<LikeButton>()).popup = continuePopup;
 			GameObject plusOne = Blank.child(continuePopup.gameObject, "plusOneButton", new Vector3(1.2f, -3.2f, 0), true);

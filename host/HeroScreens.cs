@@ -28,7 +28,6 @@ namespace GameHost
 			UnityEngine.Object.DestroyImmediate(wrapper.collider);
 			at(wrapper.transform, 0, 0);
 			// the big models come before the strip: they listen to the strip's first hero (its Start)
-			foreach (CharRandomIdleAnim blank in chooser.charAnims) UnityEngine.Object.DestroyImmediate(blank.gameObject);
 			string[] heroes = CharacterData.BUGS_IDS;
 			chooser.charAnims = new CharRandomIdleAnim[heroes.Length];
 			for (int i = 0; i < heroes.Length; i++)

@@ -41,7 +41,7 @@ namespace GameHost
 			for (int i = 0; i < 300 && !GameScene.titleReady(); i++) frame();
 			// the title waits for the server's first answers as a device on the network would
 			for (var clock = System.Diagnostics.Stopwatch.StartNew(); WWW.inFlight > 0 && clock.ElapsedMilliseconds < 5000; ) frame();
-			frame();
+			run(0.1f);
 		}
 
 		public void stop()

@@ -39,7 +39,6 @@ namespace GameHost
 
 			// goals: three goal rows under the level, sliding in again when the completed goals close
 			GoalsPopup goals = popup<GoalsPopup>("goalsPopupPrefab");
-			foreach (Goal blank in goals.currentGoalsScr) UnityEngine.Object.DestroyImmediate(blank.gameObject);
 			goals.currentGoalsScr = Enumerable.Range(0, 3).Select(i => goalRow(goals.gameObject, "currentGoalsScr" + i, new Vector3(-2.5f, 1.5f - i * 1.2f, 0))).ToArray();
 			goals.gameObject.AddComponent<MenuAnimation>().objectsToAnimate = goals.currentGoalsScr.Select(g => g.gameObject).ToArray();
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +18,6 @@ public class ServiceJobTests
 		public override string ToString() { return text.ToString(); }
 		public void Dispose() { Console.SetOut(console); }
 	}
-
-	// the title asks for a rating once in a program's life: a new program starts without having asked
-	static void newProgram() { typeof(TitleMain).GetField("rateAsked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); }
 
 	[Fact]
 	public void job21_friendsButtonSignsInToPlayGamesForTheRewardAndListsTheScores()
@@ -79,7 +75,7 @@ public class ServiceJobTests
 	public void job22_titleGivesTheDailyBonusAndOnTheNextStartAsksForARatingUntilRated()
 	{
 		int yesterday = (int)Utils.getTimeStamp(DateTime.Now) - 30 * 60 * 60;
-		using (Play p = new Play(before: () => { newProgram(); Configuration.bonusTimestamp(yesterday); Configuration.totalGames(1); }))
+		using (Play p = new Play(before: () => { Configuration.bonusTimestamp(yesterday); Configuration.totalGames(1); }))
 		{
 			p.Do("wait 0.2");
 			string screen = p.look();
@@ -90,7 +86,6 @@ public class ServiceJobTests
 			Assert.Contains("titleScreen/playButton", p.look());
 			p.noExceptions();
 
-			newProgram();
 			using (Play again = p.restart())
 			{
 				again.Do("wait 0.2");
@@ -102,8 +97,7 @@ public class ServiceJobTests
 				Assert.Contains("titleScreen/playButton", again.look());
 				again.noExceptions();
 
-				newProgram();
-				using (Play rated = again.restart())
+					using (Play rated = again.restart())
 				{
 					Assert.DoesNotContain("RatePopup", rated.look());
 					Assert.Equal(1, Configuration.melons());
