@@ -40,7 +40,7 @@ public class RunTests
 			Assert.True(level.distancePassed > 15);
 			string screen = p.look();
 			Assert.Contains("metersLabel: \"" + (int)level.distancePassed + "m\"", screen);
-			Assert.Contains("scoreLabel: \"" + Utils.intToString(LevelUtils.score((int)level.distancePassed, level.cherries)) + "\"", screen);
+			Assert.Contains("scoreLabel: \"" + Utils.intToString((int)level.distancePassed + 2 * level.cherries) + "\"", screen);
 			p.noExceptions();
 		}
 	}

@@ -37,4 +37,22 @@ public class SaveTests
 			p.noExceptions();
 		}
 	}
+
+	[Fact]
+	public void passedGoalsRaiseTheLevelThatMultipliesTheScore()
+	{
+		using (Play p = new Play(before: () => { Configuration.passedGoal("goal1", true); Configuration.passedGoal("goal2", true); }).run())
+		{
+			Assert.Equal(2, LevelUtils.getRealLevel());
+			p.Do("wait 5");
+			p.obstacleAhead(0.6f);
+			p.Do("wait 7.5");
+			LevelController level = LevelController.instance;
+			string screen = p.look();
+			Assert.Contains("EndGamePopup(Clone)/multiplierText: \"x2\"", screen);
+			Assert.Contains("EndGamePopup(Clone)/scoreText: \"" + Utils.intToString(((int)level.distancePassed + 2 * level.cherries) * 2) + "\"", screen);
+			Assert.Equal(((int)level.distancePassed + 2 * level.cherries) * 2, Configuration.highestScore());
+			p.noExceptions();
+		}
+	}
 }
