@@ -277,4 +277,23 @@ public class RunTests
 			p.noExceptions();
 		}
 	}
+
+	[Fact]
+	public void job9_aGapInTheTrackDropsTheBugEvenWithTheShield()
+	{
+		using (Play p = new Play().run())
+		{
+			pickupAhead("Shield", 0.4f);
+			p.Do("wait 0.3");
+			GameObject gap = ((GameObject)Resources.Load("Modules/module_g1_02")).GetComponent<Module>().bridgeFall[0].gameObject;
+			Transform bug = Play.player.transform;
+			Object.Instantiate(gap, bug.position + bug.forward, bug.rotation);
+			p.Do("wait 0.5");
+			Assert.True(bug.GetComponent<Character>().dead);
+			p.Do("wait 1.2");
+			Assert.True(bug.position.y < -0.5f);
+			Assert.Contains("ContinuePopup(Clone)/saveMeButton", p.look());
+			p.noExceptions();
+		}
+	}
 }

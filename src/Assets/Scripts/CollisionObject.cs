@@ -43,7 +43,11 @@ public class CollisionObject : MonoBehaviour
 		
 		playerInside = false;
 		gameObject.collider.enabled = false;
-		
+		hit(lvlCntScript, character);
+	}
+	
+	protected virtual void hit(LevelController lvlCntScript, Character character)
+	{
 		if (shieldable && (character.gotLightning || ShieldController.instance.hasShield))
 			return;
 		
