@@ -22,11 +22,12 @@ namespace GameHost
 
 		public static int hud { get { return LayerMask.NameToLayer("HUD"); } }
 
-		public static T fill<T>(T c) where T : Component { fill((Component)c); return c; }
-		public static void fill(Component c)
+		// fields named in unset stay empty, as the prefab leaves them
+		public static T fill<T>(T c, params string[] unset) where T : Component { fill((Component)c, unset); return c; }
+		public static void fill(Component c, params string[] unset)
 		{
 			int slot = 0;
-			foreach (FieldInfo f in fields(c.GetType()))
+			foreach (FieldInfo f in fields(c.GetType()).Where(f => !unset.Contains(f.Name)))
 			{
 				object v = f.GetValue(c);
 				Array a = v as Array;

@@ -110,6 +110,8 @@ namespace GameHost
 			gameHud.countDownScr.gameObject.SetActive(false);
 			gameHud.newHighscoreScript.gameObject.SetActive(false);
 			gameHud.friendScore.avatar.AddComponent<MeshRenderer>();
+			gameHud.friendScore.gameObject.SetActive(false);
+			Blank.fill(Blank.child(hudGo, "LetterTiles", new Vector3(0, 3.5f, 0.2f), false).AddComponent<LetterTiles>());
 			gameHud.dailyChallengeCompletedBonus.cherry.SetActive(false);
 			gameHud.dailyChallengeCompletedBonus.bonus.gameObject.SetActive(false);
 			Blank.paint(new[] { hudGo });
@@ -152,7 +154,14 @@ namespace GameHost
 			SkyCamera skyCamera = sky.AddComponent<SkyCamera>();
 			skyCamera.mainCamTransform = main.transform;
 			skyCamera.skyRend = sky.renderer;
-			add<ZoneController>("ZoneController").skyRenderer = sky.renderer;
+			ZoneController zones = add<ZoneController>("ZoneController");
+			zones.skyRenderer = sky.renderer;
+			zones.caveFogColor = new Color32(40, 30, 24, 255);
+			zones.caveSkyColor = new Color32(60, 48, 40, 128);
+			// the scene's fog, as the mist returns it to
+			RenderSettings.fog = true;
+			RenderSettings.fogStartDistance = 8;
+			RenderSettings.fogEndDistance = 10;
 			add<AudioSource>("CherrySoundManager").gameObject.AddComponent<CherrySoundManager>().cherrySound = AudioClip.create("cherry", 0.2f);
 			add<BonusSystem>("BonusSystem");
 			add<DailyChallengeSystem>("DailyChallengeSystem");
@@ -203,7 +212,6 @@ namespace GameHost
 			for (int i = 0; i < buttons.Length; i++)
 				typeof(TitleMain).GetField(buttons[i]).SetValue(title, Blank.child(title.titleScreen, buttons[i], new Vector3(i % 2 == 0 ? -1 : 1, 2 - i * 1.2f, 0), true));
 
-			Blank.fill(hudObject("LetterTiles", new Vector3(0, 3.5f, 0.2f)).AddComponent<LetterTiles>());
 			hudObject("TutorialText", new Vector3(0, 2.5f, 0.2f)).AddComponent<CCText>();
 			title.localizer = localizer;
 			title.balanceLoader = balanceLoader;
@@ -260,20 +268,20 @@ namespace GameHost
 			c.size = new Vector3(0.2f, 0.2f, 0.2f);
 			return go;
 		}
-		// the pickup's particles, and its trail effect of six sparks
+		// the pickup's particles, and its trail effect of six sparks played when it is picked up
 		static void trails(GameObject go, Component pickup)
 		{
 			GameObject trail = new GameObject("trailsGet");
 			trail.transform.parent = go.transform;
 			Blank.fill(trail.AddComponent<TrailSplineEffect>());
-			trail.AddComponent<ActivateTrailParticles>();
-			Blank.fill(pickup);
+			pickup.GetType().GetField("trailsGet").SetValue(pickup, trail.AddComponent<ActivateTrailParticles>());
+			Blank.fill(pickup, "particleGet");
 		}
 
 		// track pieces 10 m long with three lanes 0.5 m apart along local z
 		static readonly float[] lanes = { -0.5f, 0, 0.5f };
 		const float LENGTH = 10f;
-		static GameObject module(string name, string[] next, string restart, string transition, bool gap, bool lastOfZone, ZONE_TYPE nextZone)
+		static GameObject module(string name, string[] next, string restart, string transition, bool gap, bool lastOfZone, ZONE_TYPE nextZone, bool middleObstacle = false)
 		{
 			GameObject root = new GameObject(name);
 			Module m = root.AddComponent<Module>();
@@ -313,7 +321,7 @@ namespace GameHost
 				m.fruitObj[l] = fruits;
 			}
 			m.obstaclePositionsObj = child("obstaclePositions", Vector3.zero);
-			foreach (float x in new[] { -0.5f, 0.5f }) { GameObject p = new GameObject("obstacle"); p.transform.parent = m.obstaclePositionsObj.transform; p.transform.localPosition = new Vector3(x, 0, 7); }
+			foreach (float x in middleObstacle ? new[] { 0, -0.5f, 0.5f } : new[] { -0.5f, 0.5f }) { GameObject p = new GameObject("obstacle"); p.transform.parent = m.obstaclePositionsObj.transform; p.transform.localPosition = new Vector3(x, 0, 7); }
 			m.obstaclesPrefabs = new[] { obstaclePrefab };
 			m.powerUpPositionObj = new[] { child("powerUpPosition", new Vector3(0, 0.1f, 5)) };
 			m.powerDownPositionObj = new[] { child("powerDownPosition", new Vector3(0.5f, 0.1f, 8.5f)) };
@@ -351,8 +359,8 @@ namespace GameHost
 			pooled(module("moduleRestart", new[] { "module_g1_01" }, "moduleRestart", "moduleTransition_grass", false, false, ZONE_TYPE.NONE));
 			for (int i = 0; i < 3; i++)
 			{
-				pooled(module(grass[i], grass, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.CAVE));
-				pooled(module(cave[i], cave, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.GRASS));
+				pooled(module(grass[i], grass, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.CAVE, i == 2));
+				pooled(module(cave[i], cave, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.GRASS, i == 2));
 			}
 			foreach (ZONE_TYPE zone in new[] { ZONE_TYPE.GRASS, ZONE_TYPE.CAVE })
 			{
@@ -368,6 +376,9 @@ namespace GameHost
 			zoneTrigger(t1, "goRight", 8).AddComponent<TutorialTextShow>().tutorialId = TutorialParts.GO_RIGHT;
 			zoneTrigger(t2, "jump", 1).AddComponent<TutorialTextShow>().tutorialId = TutorialParts.JUMP;
 			zoneTrigger(t2, "melon", 4).AddComponent<TutorialTextShow>().tutorialId = TutorialParts.MELON;
+			GameObject melon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Melon"));
+			melon.transform.parent = t2.transform;
+			melon.transform.localPosition = new Vector3(0, 0.1f, 6);
 			zoneTrigger(t2, "ending", 8).AddComponent<TutorialTextShow>().tutorialId = TutorialParts.ENDING;
 			pooled(t1);
 			pooled(t2);

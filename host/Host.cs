@@ -186,7 +186,8 @@ namespace GameHost
 				describe(go.transform, hud, sb, "");
 			GameObject player = GameObject.FindWithTag("Player");
 			if (player != null)
-				sb.AppendLine("world: player at " + player.transform.position + (LevelController.instance != null ? ", " + (int)LevelController.instance.distancePassed + " m, " + LevelController.instance.cherries + " cherries" : ""));
+				sb.AppendLine("world: player at " + player.transform.position + (LevelController.instance != null ? ", " + (int)LevelController.instance.distancePassed + " m, " + LevelController.instance.cherries + " cherries" : "")
+					+ (ZoneController.instance != null ? ", zone " + ZoneController.instance.currentZone : "") + (RenderSettings.fog ? ", fog ends at " + RenderSettings.fogEndDistance.ToString("0.0") + " m" : ""));
 			return sb.ToString().TrimEnd();
 		}
 		static void describe(Transform t, int hud, StringBuilder sb, string path)

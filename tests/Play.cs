@@ -40,6 +40,9 @@ public class Play : IDisposable
 	// tap play and wait for the camera's flight to end: the bug runs
 	public Play run() { Do("tap playButton", "wait 3.5"); Assert.False(LevelController.instance.paused); return this; }
 	public static GameObject player { get { return LevelController.instance.character; } }
+	public static bool dead { get { return player.GetComponent<Character>().dead; } }
+	// the bug runs on untouched, a second at a time, until the condition holds (two minutes at most)
+	public void runUntil(Func<bool> condition) { for (int i = 0; i < 120 && !condition(); i++) Do("wait 1"); }
 	// one of the modules' obstacles, put on the track right in front of the bug as Module places them
 	public GameObject obstacleAhead(float metres)
 	{

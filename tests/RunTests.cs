@@ -41,6 +41,7 @@ public class RunTests
 			string screen = p.look();
 			Assert.Contains("metersLabel: \"" + (int)level.distancePassed + "m\"", screen);
 			Assert.Contains("scoreLabel: \"" + Utils.intToString((int)level.distancePassed + 2 * level.cherries) + "\"", screen);
+			Assert.DoesNotContain("GameHUD/friendScore", screen);
 			p.noExceptions();
 		}
 	}
@@ -55,6 +56,7 @@ public class RunTests
 			Assert.Equal(0, (int)LevelController.instance.distancePassed);
 			p.Do("wait 6");
 			Assert.True(Configuration.tutorialPassed());
+			Assert.Equal(1, Configuration.melons());
 			p.noExceptions();
 		}
 	}
@@ -111,14 +113,17 @@ public class RunTests
 		using (Play p = new Play().run())
 		{
 			LevelController level = LevelController.instance;
-			pickupAhead("Magnet", 0.4f);
-			p.Do("wait 0.3");
+			GameObject magnet = pickupAhead("Magnet", 0.4f);
+			ActivateTrailParticles trail = magnet.GetComponent<PowerUp>().trailsGet;
+			for (int i = 0; i < 10 && magnet; i++) p.Do("wait 0.05");
+			Assert.True(trail && trail.transform.parent == null);
 			Assert.True(Play.player.GetComponent<Character>().gotMagnet);
 			Assert.Contains("GameHUD/magnetIcon", p.look());
 			Transform bug = Play.player.transform;
 			GameObject aside = CherryPool.instance.getRedCherry(bug.position + bug.forward * 2f + bug.right * 0.5f + Vector3.up * 0.1f, bug.rotation);
 			p.Do("wait 1");
 			Assert.False(aside.collider.enabled);
+			Assert.False(trail);
 			p.noExceptions();
 		}
 	}
@@ -167,7 +172,7 @@ public class RunTests
 			pickupAhead("Mist", 0.4f);
 			p.Do("wait 2.5");
 			Assert.True(MistController.instance.hasMist);
-			Assert.Equal(4f, RenderSettings.fogEndDistance, 2);
+			Assert.Contains(", fog ends at 4.0 m", p.look());
 			pickupAhead("Drunken", 0.4f);
 			p.Do("wait 0.5");
 			Assert.True(DrunkController.instance.hasDrunk);
@@ -178,17 +183,19 @@ public class RunTests
 	}
 
 	[Fact]
-	public void job9_obstacleEndsInTheContinueOfferAndMelonsSaveTheBug()
+	public void job9_anUnsteeredRunHitsAnObstacleAndMelonsSaveTheBug()
 	{
 		using (Play p = new Play(before: () => Configuration.melons(3)).run())
 		{
-			p.obstacleAhead(0.6f);
-			p.Do("wait 1.5");
-			Assert.True(Play.player.GetComponent<Character>().dead);
+			p.runUntil(() => Play.dead);
+			Assert.True(Play.dead);
+			Assert.Contains(Object.FindObjectsOfType<CollisionObject>(), o => !o.collider.enabled);
+			p.Do("wait 1");
 			Assert.Contains("requiredMelonsText: \"x1\"", p.look());
+			int melons = Configuration.melons();
 			p.Do("tap saveMeButton");
-			Assert.Equal(2, Configuration.melons());
-			p.Do("wait 4");
+			Assert.Equal(melons - 1, Configuration.melons());
+			p.Do("wait 2");
 			Assert.False(Play.player.GetComponent<Character>().dead);
 			Assert.False(LevelController.instance.paused);
 			Assert.Equal(1, LevelController.instance.saveMeUsed);
@@ -205,8 +212,8 @@ public class RunTests
 			p.Do("wait 3");
 			LevelController level = LevelController.instance;
 			Assert.Equal(1, level.treasureBoxes);
+			p.runUntil(() => Play.dead);
 			int cherries = Configuration.cherries() + level.cherries;
-			p.obstacleAhead(0.6f);
 			p.Do("wait 7.5");
 			Assert.Equal(1, Configuration.totalGames());
 			Assert.Equal((int)level.distancePassed, Configuration.longestRun());
@@ -252,30 +259,39 @@ public class RunTests
 			p.Do("wait 30");
 			Assert.True(LevelController.instance.distancePassed > 100);
 			Assert.Equal(ZONE_TYPE.CAVE, ZoneController.instance.currentZone);
-			Assert.Equal(ZoneController.instance.caveFogColor, RenderSettings.fogColor);
+			Assert.Equal(ZoneController.instance.caveFogColor.ToString(), RenderSettings.fogColor.ToString());
+			Assert.Contains(", zone CAVE, fog ends at 10.0 m", p.look());
 			p.noExceptions();
 		}
 	}
 
 	[Fact]
-	public void job8_lastLetterOfTheDailyWordGivesItsBonus()
+	public void job8_theDayWordShowsAtEachRunsStartAndTheTrackLettersCompleteIt()
 	{
-		using (Play p = new Play().run())
+		Play p = new Play();
+		try
 		{
-			string word = DailyChallengeSystem.WORDS_LIST[DailyChallengeSystem.instance.currentWordIndex];
-			Configuration.currentLetter(word.Length - 1);
-			LevelController level = LevelController.instance;
-			pickupAhead("LetterTile", 0.4f);
-			p.Do("wait 0.3");
-			int cherries = level.cherries;
-			p.Do("wait 0.3");
-			Assert.Equal(word.Length, Configuration.currentLetter());
-			Assert.True(level.cherries >= word.Length * DailyChallengeSystem.DCS_LETER_AWARD);
-			string screen = p.look();
-			Assert.Contains("LetterTiles/letters: \"" + string.Join(" ", word.ToUpper().ToCharArray()), screen);
-			Assert.Contains("dailyChallengeCompletedBonus/bonus: \"+" + Utils.intToString(word.Length * DailyChallengeSystem.DCS_LETER_AWARD) + "\"", screen);
-			p.noExceptions();
+			for (int got = 0; ; got++)
+			{
+				p.run();
+				string word = DailyChallengeSystem.WORDS_LIST[DailyChallengeSystem.instance.currentWordIndex].ToUpper();
+				string screen = p.look();
+				Assert.Contains("LetterTiles/word: \"" + string.Join(" ", word.ToCharArray()), screen);
+				Assert.Equal(got > 0, screen.Contains("LetterTiles/letters: \"" + string.Join(" ", word.Substring(0, got).ToCharArray()) + " \""));
+				p.runUntil(() => Configuration.currentLetter() > got);
+				Assert.Equal(got + 1, Configuration.currentLetter());
+				if (got + 1 == word.Length)
+				{
+					p.Do("wait 0.3");
+					Assert.True(LevelController.instance.cherries >= word.Length * DailyChallengeSystem.DCS_LETER_AWARD);
+					Assert.Contains("dailyChallengeCompletedBonus/bonus: \"+" + Utils.intToString(word.Length * DailyChallengeSystem.DCS_LETER_AWARD) + "\"", p.look());
+					p.noExceptions();
+					return;
+				}
+				p = p.restart();
+			}
 		}
+		finally { p.Dispose(); }
 	}
 
 	[Fact]
