@@ -77,7 +77,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void job14_soundOffIsKeptAfterARestart()
+	public void job14_soundOffIsKeptAfterARestartAndTurnsBackOnWithTheMusic()
 	{
 		using (Play first = new Play())
 		{
@@ -87,7 +87,7 @@ public class MenuTests
 			first.noExceptions();
 			using (Play p = first.restart())
 			{
-				Assert.False(BackgroundMusic.instance.audio.isPlaying);
+				Assert.Equal(0f, AudioListener.volume);
 				p.Do("tap menuButton", "wait 1", "tap settingsButton");
 				string screen = p.look();
 				Assert.Contains("SettingsMenuPopup(Clone)/soundOnOff/soundOff", screen);
@@ -95,6 +95,7 @@ public class MenuTests
 				p.Do("tap soundOnOff");
 				Assert.True(Configuration.soundIsOn());
 				Assert.Equal(1f, AudioListener.volume);
+				Assert.True(BackgroundMusic.instance.audio.isPlaying);
 				p.noExceptions();
 			}
 		}

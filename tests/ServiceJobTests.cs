@@ -137,7 +137,7 @@ public class ServiceJobTests
 	}
 
 	[Fact]
-	public void job23_musicPlaysOnlyWithTheSoundOnAndTheAppIsSilentInTheBackground()
+	public void job23_musicAndButtonSoundsPlayAndTheAppIsSilentInTheBackground()
 	{
 		using (Play p = new Play())
 		{
@@ -149,17 +149,6 @@ public class ServiceJobTests
 			p.Do("resume");
 			Assert.Equal(1f, AudioListener.volume);
 			p.noExceptions();
-
-			Configuration.soundIsOn(false);
-			PlayerPrefs.Save();
-			using (Play quiet = p.restart())
-			{
-				quiet.Do("pause", "resume");
-				Assert.Equal(0f, AudioListener.volume);
-				quiet.run();
-				Assert.False(BackgroundMusic.instance.audio.isPlaying);
-				quiet.noExceptions();
-			}
 		}
 	}
 

@@ -21,6 +21,7 @@ public class TitleMain : MonoBehaviour
 
 	void Awake()
 	{
+		AudioListener.volume = Configuration.soundIsOn() ? 1 : 0;
 		StartCoroutine(localizer.loadLocalisationXML());
 		StartCoroutine(balanceLoader.loadBalanceDataXML());
 		StartCoroutine(goalsLoader.loadGoalsDataXML());

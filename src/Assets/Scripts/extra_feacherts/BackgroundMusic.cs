@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /*
-	The music, played by the AudioSource on this object (its clip), only while the sound is on.
+	The music, played by the AudioSource on this object (its clip); with the sound off,
+	AudioListener.volume mutes it as it mutes every other sound.
 */
 
 public class BackgroundMusic : MonoBehaviour
@@ -28,8 +29,6 @@ public class BackgroundMusic : MonoBehaviour
 	public void startPlayMusic()
 	{
 		paused = false;
-		if (!Configuration.soundIsOn())
-			return;
 		audio.loop = true;
 		audio.Play();
 	}
