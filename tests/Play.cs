@@ -25,7 +25,9 @@ public class Play : IDisposable
 			if (before != null) before();
 			PlayerPrefs.Save();
 		}
-		// a new program: the title has not asked for a rating in its life yet
+		// a new program: the title has not asked for a rating in its life yet, the session starts anew
+		Configuration.watchVideoCounter = 0;
+		Configuration.SHOW_HOME_BUTTON_AD = false;
 		typeof(TitleMain).GetField("rateAsked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) lock (exceptions) exceptions.Add(text + "\n" + stack); });
 		host = new Host();

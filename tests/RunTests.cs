@@ -204,6 +204,26 @@ public class RunTests
 	}
 
 	[Fact]
+	public void job9_aVideoWatchedAtTheFirstDeathContinuesTheRun()
+	{
+		using (Play p = new Play().run())
+		{
+			p.runUntil(() => Play.dead);
+			int melons = Configuration.melons();
+			p.Do("wait 1.5", "tap watchVideo");
+			string screen = p.look();
+			Assert.Contains("ContinuePopup(Clone)/continueButton", screen);
+			Assert.DoesNotContain("saveMeButton", screen);
+			Assert.Equal(1f, AudioListener.volume);
+			p.Do("tap continueButton", "wait 2");
+			Assert.False(Play.dead);
+			Assert.False(LevelController.instance.paused);
+			Assert.Equal(melons, Configuration.melons());
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
 	public void job10_endOfRunSavesStatsOpensTheBoxesAndShowsTheScore()
 	{
 		using (Play p = new Play().run())
@@ -308,7 +328,7 @@ public class RunTests
 			Assert.True(bug.GetComponent<Character>().dead);
 			p.Do("wait 1.2");
 			Assert.True(bug.position.y < -0.5f);
-			Assert.Contains("ContinuePopup(Clone)/saveMeButton", p.look());
+			Assert.Contains("ContinuePopup(Clone)/mainContainer/saveMeButton", p.look());
 			p.noExceptions();
 		}
 	}

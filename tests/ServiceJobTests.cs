@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -61,7 +62,7 @@ public class ServiceJobTests
 			Assert.True(Configuration.gaveLoginBonus("facebook"));
 			Assert.Contains("[Application.OpenURL] fb://page/", printed.ToString());
 			p.Do("wait 6");
-			Assert.Contains("ContinuePopup(Clone)/likeButton", p.look());
+			Assert.Contains("ContinuePopup(Clone)/mainContainer/likeButton", p.look());
 			p.Do("pause", "resume");
 			Assert.False(Configuration.savedFromLike());
 			p.Do("wait 6");
@@ -223,7 +224,7 @@ public class ServiceJobTests
 	}
 
 	[Fact]
-	public void job26_serverSetsTheAdMixAndNoAdMeansNoFreeContinue()
+	public void job26_serverSetsTheAdMixGoingHomeShowsOneInterstitialAndTheOfferWallOpens()
 	{
 		using (Printed printed = new Printed())
 		using (Play p = new Play().run())
@@ -232,11 +233,13 @@ public class ServiceJobTests
 			Assert.Equal(3, AdsManager.NUMBER_OF_CLICKS);
 			Assert.Equal(new[] { "chartboost", "nativex", "tapjoy", "supersonic" }, AdsManager.AD_PROVIDERS_LIST.Select(a => a.getProviderName()));
 			Assert.DoesNotContain("ERROR: ", printed.ToString());
-			p.obstacleAhead(0.6f);
-			p.Do("wait 1.5");
-			string screen = p.look();
-			Assert.Contains("ContinuePopup(Clone)/saveMeButton", screen);
-			Assert.DoesNotContain("ContinuePopup(Clone)/watchVideo", screen.Split('\n'));
+			p.runUntil(() => Play.dead);
+			p.Do("wait 7.5", "tap homeButton", "wait 3", "tap closeButton", "wait 0.5", "tap menuButton", "wait 1", "tap buyFruitsButton", "wait 0.5", "tap freeButton", "wait 0.5");
+			Assert.Single(Regex.Matches(printed.ToString(), @"\[Heyzap\] interstitial ad shown"));
+			p.Do("tap tapjoyButton");
+			Assert.Contains("HandleViewOpened of view type OFFERWALL", printed.ToString());
+			Assert.Contains("HandleViewClosed of view type OFFERWALL", printed.ToString());
+			Assert.Equal(1f, AudioListener.volume);
 			p.noExceptions();
 		}
 	}

@@ -1,13 +1,13 @@
 // Stand-in for the Tapjoy Unity plug-in (TapjoyPlugin, TapjoyViewType), written from its caller in
-// src/ (TapjoyOperations). No Tapjoy server here: connect succeeds locally, the tap-point balance is
-// 0 (nothing is ever earned), spending more than the balance fails, and no full-screen ad is ever
-// fetched or shown.
+// src/ (TapjoyOperations, FreePopup). No Tapjoy server here: connect succeeds locally, the tap-point
+// balance is 0 (nothing is ever earned), spending more than the balance fails, no full-screen ad is
+// ever fetched or shown, and the offer wall opens and closes with no offer in it.
 using System;
 using UnityEngine;
 
 #pragma warning disable CS0067 // events only the native side would raise
 
-public enum TapjoyViewType { FULL_SCREEN_AD }
+public enum TapjoyViewType { FULL_SCREEN_AD, OFFERWALL }
 
 public static class TapjoyPlugin
 {
@@ -66,4 +66,11 @@ public static class TapjoyPlugin
 	}
 
 	public static void ShowFullScreenAd() { Debug.Log("[Tapjoy] no full-screen ad to show"); }
+
+	public static void ShowOffers()
+	{
+		Debug.Log("[Tapjoy] offer wall opened and closed: no offers here, no points awarded");
+		if (viewOpened != null) viewOpened(TapjoyViewType.OFFERWALL);
+		if (viewClosed != null) viewClosed(TapjoyViewType.OFFERWALL);
+	}
 }

@@ -48,6 +48,14 @@ public class TitleMain : MonoBehaviour
 		}
 		showTitle();
 
+		// going home asked for the interstitial: shown once, when the title comes up
+		if (Configuration.SHOW_HOME_BUTTON_AD)
+		{
+			Configuration.SHOW_HOME_BUTTON_AD = false;
+			if (!Configuration.adsRemoved())
+				Heyzap.HZInterstitialAd.Show();
+		}
+
 		int now = (int)Utils.getTimeStamp(System.DateTime.Now);
 		if (BonusSystem.bonusState == BonusState.GET_MELONS)
 		{

@@ -70,6 +70,7 @@ public class FreePopup : MonoBehaviour
 
 	public void onTapjoyPressed()
 	{
+		TapjoyPlugin.ShowOffers();
 	}
 	
 	
