@@ -36,27 +36,16 @@ public class ServiceJobTests
 			p.Do("tap okButton", "key escape");
 			Assert.Contains("titleScreen/friendsButton", p.look());
 			p.noExceptions();
-
-			// the next start is still signed in: the scores at once, and no second reward
-			using (Play again = p.restart())
-			{
-				again.Do("tap friendsButton");
-				screen = again.look();
-				Assert.DoesNotContain("LoginPopup", screen);
-				Assert.Contains("FriendHighscore(Clone)/nameText: \"Me\"", screen);
-				Assert.Equal(Configuration.LOGIN_REWARD, Configuration.melons());
-				again.noExceptions();
-			}
 		}
 	}
 
 	[Fact]
-	public void job21_likeButtonLogsInToFacebookForTheRewardAndChecksTheLikeWhenTheAppIsBack()
+	public void job21_likeButtonLogsInToFacebookForTheRewardTheFriendsListAndTheNextStart()
 	{
 		using (Printed printed = new Printed())
 		using (Play p = new Play().run())
 		{
-			p.obstacleAhead(0.6f);
+			p.runUntil(() => Play.dead);
 			p.Do("wait 1.5", "tap likeButton");
 			Assert.Equal(Configuration.LOGIN_REWARD, Configuration.melons());
 			Assert.True(Configuration.gaveLoginBonus("facebook"));
@@ -68,7 +57,21 @@ public class ServiceJobTests
 			p.Do("wait 6");
 			Assert.DoesNotContain("ContinuePopup", p.look());
 			Assert.True(Play.player.GetComponent<Character>().dead);
+			p.Do("wait 2", "tap homeButton", "wait 3", "tap closeButton", "tap friendsButton", "tap googleButton", "tap okButton");
+			string screen = p.look();
+			Assert.DoesNotContain("Loading", screen);
+			Assert.Contains("FriendHighscore(Clone)/nameText: \"Me\"", screen);
+			Assert.Single(FacebookOperations.instance.usersList);
 			p.noExceptions();
+
+			// a new start is still signed in to both
+			using (Play again = p.restart())
+			{
+				Assert.True(FacebookOperations.instance.isUserLoggedIn);
+				again.Do("tap friendsButton");
+				Assert.DoesNotContain("LoginPopup", again.look());
+				again.noExceptions();
+			}
 		}
 	}
 

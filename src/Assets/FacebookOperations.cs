@@ -184,7 +184,13 @@ public class FacebookOperations : MonoBehaviour
 				string userListName = friendsResult.data[i].name;
 				string userListId = friendsResult.data[i].id;
 				Facebook.instance.getScores(userListId, onGetScores);
+				_tempUsersList.Add(new FacebookUser(userListId, userListName, 0));
 			}
+			_tempUsersList.Add(playerInfo);
+			_tempUsersList.Sort();
+			usersList = _tempUsersList;
+			if(facebookFriendsLoaded != null)
+				facebookFriendsLoaded(FRIEND_SERVICE.FACEBOOK);
 		}
 		else
 		{

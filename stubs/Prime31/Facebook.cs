@@ -3,8 +3,8 @@
 // LoginButton, LikeButton, InviteButton, EndGameLoginPopup). No Facebook here: login opens a local
 // session for a local player, Graph requests answer from that session (no likes, no friends, no app
 // requests, the score posted last), dialogs and wall posts are printed and reported as not sent.
-// The session is the device's (the folder UNITY_DATA_DIR names): it outlives a restart of the
-// program, as the SDK keeps its token, and another device starts logged out.
+// The session is the device's, kept in a file in the folder UNITY_DATA_DIR names: it outlives a
+// restart of the program, as the SDK keeps its token, and another device starts logged out.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -87,8 +87,7 @@ namespace Prime31
 		public static void logout()
 		{
 			Debug.Log("[Facebook] logout");
-			Facebook.instance.accessToken = null;
-			Facebook.permissions.Clear();
+			Facebook.change(s => { s.accessToken = null; s.permissions.Clear(); });
 		}
 
 		// Dialogs need the Facebook app: printed, and reported as failed (nothing was sent).
@@ -104,27 +103,19 @@ namespace Prime31
 	public class Facebook
 	{
 		internal const string localId = "local-player", localName = "Local Player";
-		class Session { public string accessToken; public readonly List<string> permissions = new List<string>(); public int? postedScore; }
-		static readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
-		static Session session
-		{
-			get {
-				string device = Environment.GetEnvironmentVariable("UNITY_DATA_DIR") ?? "";
-				Session s;
-				if (!sessions.TryGetValue(device, out s)) sessions[device] = s = new Session();
-				return s;
-			}
-		}
-		internal static List<string> permissions { get { return session.permissions; } }
-		static int? postedScore { get { return session.postedScore; } set { session.postedScore = value; } }
+		internal class Session { public string accessToken; public List<string> permissions = new List<string>(); public int? postedScore; }
+		static Session session { get { return DeviceState.load<Session>("facebook"); } }
+		internal static void change(Action<Session> edit) { Session s = session; edit(s); DeviceState.save("facebook", s); }
+		static List<string> permissions { get { return session.permissions; } }
+		static int? postedScore { get { return session.postedScore; } }
 
 		public static Facebook instance = new Facebook();
 		public bool debugRequests { get; set; }
-		public string accessToken { get { return session.accessToken; } set { session.accessToken = value; } }
+		public string accessToken { get { return session.accessToken; } set { change(s => s.accessToken = value); } }
 
 		bool loggedIn { get { return !string.IsNullOrEmpty(accessToken); } }
 
-		internal static void grant(string[] perms) { foreach (var p in perms) if (!permissions.Contains(p)) permissions.Add(p); }
+		internal static void grant(string[] perms) { change(s => { foreach (var p in perms) if (!s.permissions.Contains(p)) s.permissions.Add(p); }); }
 
 		public void checkSessionValidityOnServer(Action<bool> completionHandler) { completionHandler(loggedIn); }
 
@@ -155,7 +146,7 @@ namespace Prime31
 		public void postScore(int score, Action<bool> completionHandler)
 		{
 			bool ok = loggedIn && permissions.Contains("publish_actions");
-			if (ok) postedScore = score;
+			if (ok) change(s => s.postedScore = score);
 			Debug.Log("[Facebook] postScore " + score + (ok ? ": kept" : ": refused, no publish_actions"));
 			completionHandler(ok);
 		}

@@ -1,10 +1,10 @@
 // Stand-in for Prime31's Play Game Services plug-in (PlayGameServices, GPGManager, GPGScore,
 // GPGPlayerInfo), written from its callers in src/ (AchievementsAndScoresOperations, FriendsPopup,
 // FriendScore, FriendHighscore, PlusOneButton). No Google here: authenticate signs in a local
-// player; leaderboards keep the scores submitted to them (best per leaderboard id, in memory) and
-// give them back when loaded. The native leaderboard screen and profile images do not exist here.
-// Sign-in and scores are the device's (the folder UNITY_DATA_DIR names): a restart of the program
-// stays signed in, as Play Games does, and another device starts signed out.
+// player; leaderboards keep the scores submitted to them (best per leaderboard id) and give them
+// back when loaded. The native leaderboard screen and profile images do not exist here.
+// Sign-in and scores are the device's, kept in a file in the folder UNITY_DATA_DIR names: a restart
+// of the program stays signed in, as Play Games does, and another device starts signed out.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,18 +46,9 @@ namespace Prime31
 	public static class PlayGameServices
 	{
 		const string localId = "local-player", localName = "Local Player";
-		class Account { public bool signedIn; public readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>(); } // leaderboard id -> local player's best
-		static readonly Dictionary<string, Account> devices = new Dictionary<string, Account>();
-		static Account account
-		{
-			get {
-				string device = Environment.GetEnvironmentVariable("UNITY_DATA_DIR") ?? "";
-				Account a;
-				if (!devices.TryGetValue(device, out a)) devices[device] = a = new Account();
-				return a;
-			}
-		}
-		static bool signedIn { get { return account.signedIn; } set { account.signedIn = value; } }
+		class Account { public bool signedIn; public Dictionary<string, long> leaderboards = new Dictionary<string, long>(); } // leaderboard id -> local player's best
+		static Account account { get { return DeviceState.load<Account>("playgames"); } }
+		static bool signedIn { get { return account.signedIn; } }
 		static Dictionary<string, long> leaderboards { get { return account.leaderboards; } }
 
 		public static bool isSignedIn() { return signedIn; }
@@ -69,7 +60,9 @@ namespace Prime31
 
 		public static void authenticate()
 		{
-			signedIn = true;
+			Account a = account;
+			a.signedIn = true;
+			DeviceState.save("playgames", a);
 			Debug.Log("[PlayGameServices] signed in as " + localName);
 			GPGManager.raiseAuthenticationSucceeded(localId);
 		}
@@ -78,10 +71,12 @@ namespace Prime31
 
 		public static void submitScore(string leaderboardId, long score)
 		{
-			if (!signedIn) { Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + ": not signed in"); return; }
+			Account a = account;
+			if (!a.signedIn) { Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + ": not signed in"); return; }
 			long best;
-			if (!leaderboards.TryGetValue(leaderboardId, out best) || score > best) leaderboards[leaderboardId] = score;
-			Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + " (best " + leaderboards[leaderboardId] + ")");
+			if (!a.leaderboards.TryGetValue(leaderboardId, out best) || score > best) a.leaderboards[leaderboardId] = score;
+			DeviceState.save("playgames", a);
+			Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + " (best " + a.leaderboards[leaderboardId] + ")");
 		}
 
 		public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalWindow)

@@ -269,10 +269,7 @@ public class FriendsPopup : MonoBehaviour
 
     void onLoginSucceededWithParam(object arg)
     {
-        if (!FacebookOperations.instance.isUserLoggedIn)
-        {
             onLoginSucceeded();
-        }
     }
     void onLoginFailed(object arg = null)
     {
