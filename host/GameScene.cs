@@ -359,8 +359,8 @@ namespace GameHost
 			pooled(module("moduleRestart", new[] { "module_g1_01" }, "moduleRestart", "moduleTransition_grass", false, false, ZONE_TYPE.NONE));
 			for (int i = 0; i < 3; i++)
 			{
-				pooled(module(grass[i], grass, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.CAVE, i == 2));
-				pooled(module(cave[i], cave, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.GRASS, i == 2));
+				pooled(module(grass[i], grass, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.CAVE, i != 1));
+				pooled(module(cave[i], cave, "moduleRestart", "moduleTransition_", i == 1, true, ZONE_TYPE.GRASS, i != 1));
 			}
 			foreach (ZONE_TYPE zone in new[] { ZONE_TYPE.GRASS, ZONE_TYPE.CAVE })
 			{

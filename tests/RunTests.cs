@@ -232,8 +232,8 @@ public class RunTests
 			p.Do("wait 3");
 			LevelController level = LevelController.instance;
 			Assert.Equal(1, level.treasureBoxes);
-			p.runUntil(() => Play.dead);
 			int cherries = Configuration.cherries() + level.cherries;
+			p.obstacleAhead(0.6f);
 			p.Do("wait 7.5");
 			Assert.Equal(1, Configuration.totalGames());
 			Assert.Equal((int)level.distancePassed, Configuration.longestRun());

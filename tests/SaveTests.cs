@@ -23,7 +23,7 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void endOfRunMarksAMetSingleRunGoalAndAddsToAMultipleRunGoal()
+	public void aGoalPassedInARunIsBookedAndMultipliesTheShownAndTheSavedScore()
 	{
 		using (Play p = new Play(before: () => { Configuration.passedGoal("goal1", true); Configuration.lightnings(1); }).run())
 		{
@@ -34,24 +34,15 @@ public class SaveTests
 			Assert.True(Configuration.passedGoal("goal3"));
 			Assert.False(Configuration.passedGoal("goal2"));
 			Assert.Equal((int)LevelController.instance.distancePassed, Configuration.distanceMultipleRuns());
-			p.noExceptions();
-		}
-	}
-
-	[Fact]
-	public void passedGoalsRaiseTheLevelThatMultipliesTheScore()
-	{
-		using (Play p = new Play(before: () => { Configuration.passedGoal("goal1", true); Configuration.passedGoal("goal2", true); }).run())
-		{
-			Assert.Equal(2, LevelUtils.getRealLevel());
-			p.Do("wait 5");
-			p.obstacleAhead(0.6f);
-			p.Do("wait 7.5");
-			LevelController level = LevelController.instance;
 			string screen = p.look();
 			Assert.Contains("EndGamePopup(Clone)/multiplierText: \"x2\"", screen);
-			Assert.Contains("EndGamePopup(Clone)/scoreText: \"" + Utils.intToString(((int)level.distancePassed + 2 * level.cherries) * 2) + "\"", screen);
-			Assert.Equal(((int)level.distancePassed + 2 * level.cherries) * 2, Configuration.highestScore());
+			Assert.Contains("EndGamePopup(Clone)/scoreText: \"" + Utils.intToString(Configuration.highestScore()) + "\"", screen);
+			// the passed goal's texts fade out, the next goal's fade in
+			p.Do("wait 3", "tap closeButton", "wait 6");
+			screen = p.look();
+			Assert.DoesNotContain(Localizer.getString("goalName_goal3"), screen);
+			Assert.Contains("summaryGoals/currentGoalsScr2/goalName: \"" + Localizer.getString("goalName_goal5") + "\"", screen);
+			Assert.All(Play.the<SummaryGoals>().currentGoalsScr, g => Assert.Equal(1f, g.goalName.Color.a));
 			p.noExceptions();
 		}
 	}

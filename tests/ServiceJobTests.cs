@@ -45,9 +45,10 @@ public class ServiceJobTests
 		using (Printed printed = new Printed())
 		using (Play p = new Play().run())
 		{
-			p.runUntil(() => Play.dead);
+			p.obstacleAhead(0.6f);
+			int melons = Configuration.melons();
 			p.Do("wait 1.5", "tap likeButton");
-			Assert.Equal(Configuration.LOGIN_REWARD, Configuration.melons());
+			Assert.Equal(melons + Configuration.LOGIN_REWARD, Configuration.melons());
 			Assert.True(Configuration.gaveLoginBonus("facebook"));
 			Assert.Contains("[Application.OpenURL] fb://page/", printed.ToString());
 			p.Do("wait 6");
@@ -183,22 +184,6 @@ public class ServiceJobTests
 	}
 
 	[Fact]
-	public void job24_endScreenFadesTheCompletedGoalOutAndTheNextGoalIn()
-	{
-		using (Play p = new Play(before: () => { Configuration.lightnings(1); Configuration.passedGoal("goal1", true); Configuration.passedGoal("goal2", true); }).run())
-		{
-			p.Do("tap lightningButton", "wait 6");
-			p.obstacleAhead(0.6f);
-			p.Do("wait 10", "tap closeButton", "wait 6");
-			string screen = p.look();
-			Assert.DoesNotContain(Localizer.getString("goalName_goal3"), screen);
-			Assert.Contains("summaryGoals/currentGoalsScr2/goalName: \"" + Localizer.getString("goalName_goal6", new[] { Utils.intToString(5000) }) + "\"", screen);
-			Assert.All(Play.the<SummaryGoals>().currentGoalsScr, g => Assert.Equal(1f, g.goalName.Color.a));
-			p.noExceptions();
-		}
-	}
-
-	[Fact]
 	public void job25_firstStartSendsTheDeviceDataOnceAndLogsTheConnection()
 	{
 		using (Printed printed = new Printed())
@@ -236,7 +221,7 @@ public class ServiceJobTests
 			Assert.Equal(3, AdsManager.NUMBER_OF_CLICKS);
 			Assert.Equal(new[] { "chartboost", "nativex", "tapjoy", "supersonic" }, AdsManager.AD_PROVIDERS_LIST.Select(a => a.getProviderName()));
 			Assert.DoesNotContain("ERROR: ", printed.ToString());
-			p.runUntil(() => Play.dead);
+			p.obstacleAhead(0.6f);
 			p.Do("wait 7.5", "tap homeButton", "wait 3", "tap closeButton", "wait 0.5", "tap menuButton", "wait 1", "tap buyFruitsButton", "wait 0.5", "tap freeButton", "wait 0.5");
 			Assert.Single(Regex.Matches(printed.ToString(), @"\[Heyzap\] interstitial ad shown"));
 			p.Do("tap tapjoyButton");

@@ -286,8 +286,8 @@ public class LevelController : MonoBehaviour
 	public void onContinueNo()
 	{
 		MistController.stopMist();
-		saveEndGameStats();
 		processGoals();
+		saveEndGameStats();
 		if(treasureBoxes > 0)
 		{
 			PopupManager.instance.showTreasureBoxPopup(treasureBoxes, "onTreasureBoxClosed", this.gameObject);
