@@ -29,7 +29,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void issue6_unlockingAHeroWithMelonsSpendsThemAndSelectsIt()
+	public void job18_unlockingAHeroWithMelonsSpendsThemAndSelectsIt()
 	{
 		using (Play p = new Play(before: () => { Configuration.melons(60); level5(); }))
 		{

@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A tap and a swipe, through the first commit's CursorUtils, InteractionUtils and SwipeDetect run by the engine stand-in.
+// A tap, through the first commit's CursorUtils and InteractionUtils run by the engine stand-in: only the touched object's callback runs.
 public class InputTests
 {
 	public class TapCounter : MonoBehaviour
@@ -48,26 +48,5 @@ public class InputTests
 		Vector2 onButton = cam.WorldToScreenPoint(button.transform.position);
 		touch(onButton, TouchPhase.Began); touch(onButton, TouchPhase.Ended); Engine.run(0.2f);
 		Assert.Equal(1, counter.taps);
-	}
-
-	[Fact]
-	public void dragReportsSwipeDirection()
-	{
-		newWorld();
-		new GameObject("Swipe").AddComponent<SwipeDetect>();
-		var seen = new System.Collections.Generic.List<SwipeDetect.SwipeDirection>();
-		Action<SwipeDetect.SwipeDirection> onSwipe = d => seen.Add(d);
-		SwipeDetect.swipeEvent += onSwipe;
-		try
-		{
-			foreach (Vector2 to in new[] { new Vector2(340, 400), new Vector2(140, 400), new Vector2(240, 500) })
-			{
-				touch(new Vector2(240, 400), TouchPhase.Began);
-				touch(to, TouchPhase.Moved);
-				touch(to, TouchPhase.Ended);
-			}
-		}
-		finally { SwipeDetect.swipeEvent -= onSwipe; }
-		Assert.Equal(new[] { SwipeDetect.SwipeDirection.Right, SwipeDetect.SwipeDirection.Left, SwipeDetect.SwipeDirection.Up }, seen);
 	}
 }

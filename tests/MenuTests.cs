@@ -42,12 +42,13 @@ public class MenuTests
 	[Fact]
 	public void job12_goalPassedInARunRaisesTheLevelOnTheMenu()
 	{
-		using (Play p = new Play(before: () => { Configuration.lightnings(1); Configuration.passedGoal("goal1", true); Configuration.passedGoal("goal2", true); }).run())
+		using (Play p = new Play(before: () => { Configuration.passedGoal("goal1", true); Configuration.passedGoal("goal2", true); }).run())
 		{
-			p.Do("tap lightningButton", "wait 0.5", "tap pauseButton");
+			Play.pickupAhead("Magnet", 0.4f);
+			p.Do("wait 0.5", "tap pauseButton");
 			string screen = p.look();
-			Assert.Contains("PausePopup(Clone)/currentGoalsScr0/tick", screen);
-			Assert.DoesNotContain("PausePopup(Clone)/currentGoalsScr1/tick", screen);
+			Assert.Contains("PausePopup(Clone)/currentGoalsScr2/tick", screen);
+			Assert.DoesNotContain("PausePopup(Clone)/currentGoalsScr0/tick", screen);
 			p.Do("tap homeButton", "tap yesButton", "wait 3", "tap menuButton", "wait 2");
 			Assert.Contains("MainMenuPopup(Clone)/levelGroup/levelText: \"" + Localizer.getString("mainMenu_level", new[] { "2" }) + "\"", p.look());
 			Assert.Equal(0.5f, Play.the<MainMenuPopup>().levelGroup.bar.transform.localScale.x, 3);

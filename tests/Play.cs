@@ -54,6 +54,13 @@ public class Play : IDisposable
 		return go;
 	}
 
+	// a pickup prefab put on the track in front of the bug, as Module places them
+	public static GameObject pickupAhead(string prefab, float metres)
+	{
+		Transform bug = player.transform;
+		return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab), bug.position + bug.forward * metres + Vector3.up * 0.1f, bug.rotation);
+	}
+
 	public static T the<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 	public string look() { return host.look(); }
 

@@ -6,12 +6,6 @@ using Xunit;
 // Jobs 1 to 11: the start and a run, played through the host as a player would.
 public class RunTests
 {
-	static GameObject pickupAhead(string prefab, float metres)
-	{
-		Transform bug = Play.player.transform;
-		return (GameObject)Object.Instantiate(Resources.Load(prefab), bug.position + bug.forward * metres + Vector3.up * 0.1f, bug.rotation);
-	}
-
 	[Fact]
 	public void job1_startLoadsTheGameAndShowsTheTitle()
 	{
@@ -99,7 +93,7 @@ public class RunTests
 			Assert.True(level.maxCombos >= 1);
 			Assert.Contains("cherriesLabel: \"" + Utils.intToString(level.cherries) + "\"", p.look());
 			int melons = Configuration.melons();
-			pickupAhead("Melon", 0.5f);
+			Play.pickupAhead("Melon", 0.5f);
 			p.Do("wait 0.5");
 			Assert.Equal(melons + 1, Configuration.melons());
 			Assert.Equal(1, level.melons);
@@ -113,7 +107,7 @@ public class RunTests
 		using (Play p = new Play().run())
 		{
 			LevelController level = LevelController.instance;
-			GameObject magnet = pickupAhead("Magnet", 0.4f);
+			GameObject magnet = Play.pickupAhead("Magnet", 0.4f);
 			ActivateTrailParticles trail = magnet.GetComponent<PowerUp>().trailsGet;
 			for (int i = 0; i < 10 && magnet; i++) p.Do("wait 0.05");
 			Assert.True(trail && trail.transform.parent == null);
@@ -133,7 +127,7 @@ public class RunTests
 	{
 		using (Play p = new Play().run())
 		{
-			pickupAhead("Shield", 0.4f);
+			Play.pickupAhead("Shield", 0.4f);
 			p.Do("wait 0.3");
 			Assert.True(ShieldController.instance.hasShield);
 			p.obstacleAhead(0.6f);
@@ -169,11 +163,11 @@ public class RunTests
 	{
 		using (Play p = new Play().run())
 		{
-			pickupAhead("Mist", 0.4f);
+			Play.pickupAhead("Mist", 0.4f);
 			p.Do("wait 2.5");
 			Assert.True(MistController.instance.hasMist);
 			Assert.Contains(", fog ends at 4.0 m", p.look());
-			pickupAhead("Drunken", 0.4f);
+			Play.pickupAhead("Drunken", 0.4f);
 			p.Do("wait 0.5");
 			Assert.True(DrunkController.instance.hasDrunk);
 			p.Do("swipe left", "wait 0.3");
@@ -228,7 +222,7 @@ public class RunTests
 	{
 		using (Play p = new Play().run())
 		{
-			pickupAhead("MysteryBox", 0.4f);
+			Play.pickupAhead("MysteryBox", 0.4f);
 			p.Do("wait 3");
 			LevelController level = LevelController.instance;
 			Assert.Equal(1, level.treasureBoxes);
@@ -319,7 +313,7 @@ public class RunTests
 	{
 		using (Play p = new Play().run())
 		{
-			pickupAhead("Shield", 0.4f);
+			Play.pickupAhead("Shield", 0.4f);
 			p.Do("wait 0.3");
 			GameObject gap = ((GameObject)Resources.Load("Modules/module_g1_02")).GetComponent<Module>().bridgeFall[0].gameObject;
 			Transform bug = Play.player.transform;

@@ -9,7 +9,7 @@ public class SaveTests
 	{
 		using (Play p = new Play().run())
 		{
-			Object.Instantiate(Resources.Load("Melon"), Play.player.transform.position + Play.player.transform.forward * 0.4f + Vector3.up * 0.1f, Quaternion.identity);
+			Play.pickupAhead("Melon", 0.4f);
 			p.Do("wait 0.5");
 			Assert.Equal(1, Configuration.melons());
 			using (Play again = p.restart())

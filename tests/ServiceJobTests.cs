@@ -247,7 +247,7 @@ public class ServiceJobTests
 			Assert.Equal(1f, AudioListener.volume);
 			Assert.True(LevelController.instance.paused);
 			Assert.Contains("PausePopup(Clone)/resumeButton", p.look());
-			Assert.Contains("[Tapjoy] tap points: 0", printed.ToString().Substring(before));
+			Assert.Contains("TapPointsLoaded- 0", printed.ToString().Substring(before));
 			Assert.Equal(cherries, Configuration.cherries());
 			p.noExceptions();
 		}

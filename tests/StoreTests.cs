@@ -1,3 +1,4 @@
+using System.Collections;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -70,7 +71,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void issue6_anUpgradeTakesItsPriceOrOpensTheStoreWhenCherriesAreShort()
+	public void job17_anUpgradeTakesItsPriceOrOpensTheStoreWhenCherriesAreShort()
 	{
 		using (Play p = endScreen(() => { Configuration.cherries(9000); Configuration.upgrade(Upgrades.SAVE_ME_COST, 1); }))
 		{
@@ -129,6 +130,22 @@ public class StoreTests
 			Assert.Contains("StorePopup(Clone)/melonsCount/melonsText: \"35\"", screen);
 			p.Do("tap okButton", "wait 0.5", "tap melons1", "wait 0.5");
 			Assert.Equal(35, Configuration.melons());
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
+	public void job20_aPaidPackGrantsItsCherriesMelonsAndTurbos()
+	{
+		using (Play p = new Play())
+		{
+			p.Do("tap menuButton", "wait 1", "tap buyFruitsButton", "wait 0.5");
+			GoogleIAB.succeedNextPurchaseForTest();
+			Assert.Equal("", p.Do("tap pack1", "wait 0.5"));
+			Hashtable pack = (Hashtable)ProductIds.PACKS_VALUES["pack1"];
+			Assert.Equal((int)pack["cherries"], Configuration.cherries());
+			Assert.Equal((int)pack["melons"], Configuration.melons());
+			Assert.Equal((int)pack["turbos"], Configuration.lightnings());
 			p.noExceptions();
 		}
 	}
