@@ -20,31 +20,20 @@ namespace UnityEngine
 		public virtual int height { get { return h; } set { h = value; } }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public TextureFormat format = TextureFormat.RGBA32;
 		public Texture2D(int width, int height) { w = width; h = height; pixels = Enumerable.Repeat(Color.white, width * height).ToArray(); }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		int index(int x, int y) { x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1); return y * w + x; }
 		public Color GetPixel(int x, int y) { return pixels[index(x, y)]; }
 		public void SetPixel(int x, int y, Color c) { pixels[index(x, y)] = (Color32)c; } // 8 bits a channel: clamped to 0..1, as Unity stores it
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			var r = new Color[blockWidth * blockHeight];
 			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = pixels[(y + j) * w + x + i];
 			return r;
 		}
-		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) pixels[(y + j) * w + x + i] = colors[j * blockWidth + i];
-		}
 		public void Apply() { }
-		public void Resize(int width, int height) { w = width; h = height; pixels = new Color[w * h]; }
 		internal override Object cloneAsset() { Texture2D t = (Texture2D)base.cloneAsset(); t.pixels = (Color[])pixels.Clone(); return t; }
 	}
 
@@ -68,11 +57,9 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return get("_MainTex:scale", Vector2.one); } set { props["_MainTex:scale"] = value; } }
 		public bool HasProperty(string name) { return true; }
 		public Color GetColor(string name) { return get(name, Color.white); }
 		public void SetColor(string name, Color c) { props[name] = c; }
-		public float GetFloat(string name) { return get(name, 0f); }
 		public void SetFloat(string name, float v) { props[name] = v; }
 		public Texture GetTexture(string name) { return get<Texture>(name, null); }
 		public void SetTexture(string name, Texture t) { props[name] = t; }
@@ -86,9 +73,7 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		bool instanced;
 		public bool enabled = true;
-		public bool castShadows, receiveShadows;
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; instanced = false; } }
-		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); instanced = false; } }
 		// like Unity, reading material(s) gives this renderer its own copies
 		public Material material
 		{
@@ -108,19 +93,13 @@ namespace UnityEngine
 			instanced = true;
 		}
 		internal override void afterClone(Dictionary<Object, Object> map) { instanced = false; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class ParticleRenderer : Renderer { }
 	public class ParticleSystemRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic = true, useGravity, detectCollisions = true;
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f;
-		public void AddForce(Vector3 force) { }
+		public bool isKinematic = true;
 	}
 
 	public class Collider : Component
@@ -147,7 +126,7 @@ namespace UnityEngine
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
 		}
-		// ray against the collider's box in its local space: distance, point, normal and the hit face's uv
+		// ray against the collider's box in its local space: distance and the hit face's uv
 		internal bool raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -171,14 +150,11 @@ namespace UnityEngine
 			if (tt < 0) return false;
 			Vector3 local = o + d * tt;
 			Vector3 world = transform.TransformPoint(local + localCenter);
-			hit.point = world;
 			hit.distance = Vector3.Distance(ray.origin, world);
 			hit.collider = this;
 			int a = axis < 0 ? 2 : axis;
 			int ua = a == 0 ? 2 : 0, va = a == 1 ? 2 : 1;
 			hit.textureCoord = new Vector2(e[ua] > 0 ? (local[ua] + e[ua]) / (2 * e[ua]) : 0, e[va] > 0 ? (local[va] + e[va]) / (2 * e[va]) : 0);
-			Vector3 n = Vector3.zero; n[a] = o[a] < 0 ? -1 : 1;
-			hit.normal = transform.TransformDirection(n).normalized;
 			return true;
 		}
 	}
@@ -188,13 +164,6 @@ namespace UnityEngine
 		internal override Vector3 localCenter { get { return center; } }
 		internal override Vector3 localSize { get { return size; } }
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 localCenter { get { return center; } }
-		internal override Vector3 localSize { get { return Vector3.one * radius * 2f; } }
-	}
 	// a flat unit quad in x/y, as the game's textured planes are
 	public class MeshCollider : Collider
 	{
@@ -203,7 +172,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
 		public float distance;
 		public Vector2 textureCoord;
 		public Collider collider;
@@ -213,9 +181,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -228,22 +193,13 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-		{
-			RaycastHit h;
-			return Raycast(new Ray(origin, direction), out h, distance, DefaultRaycastLayers);
-		}
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour
 	{
 		internal static readonly List<Camera> all = new List<Camera>();
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
 		public bool orthographic;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		internal override void onAdded() { all.Add(this); }
@@ -282,10 +238,7 @@ namespace UnityEngine
 			}
 			return new Vector3(Screen.width * rect.x + (nx + 1f) * 0.5f * pixelWidth, Screen.height * rect.y + (ny + 1f) * 0.5f * pixelHeight, l.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z)); }
 	}
-
-	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f; }
 
 	public class AudioClip : Object
 	{
@@ -296,15 +249,13 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
-		public float volume = 1f, pitch = 1f, time;
+		public bool loop;
+		public float pitch = 1f;
 		bool playing;
 		public AudioClip lastOneShot;
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = clip != null; time = 0; }
-		public void Play(ulong delay) { Play(); }
+		public void Play() { playing = clip != null; }
 		public void PlayScheduled(double time) { Play(); }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
@@ -312,7 +263,6 @@ namespace UnityEngine
 	public static class AudioListener
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 	public static class AudioSettings { public static double dspTime { get { return Time.realtimeSinceStartup; } } }
 
@@ -324,34 +274,27 @@ namespace UnityEngine
 	}
 	public class AnimationState
 	{
-		public string name;
 		public AnimationClip clip;
-		public float time, speed = 1f, weight;
+		public float time, speed = 1f;
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 	}
 	// states are advanced with the frame; a state that does not loop stops at its clip's end
 	public class Animation : Behaviour
 	{
 		internal static readonly List<Animation> all = new List<Animation>();
-		internal AnimationClip sampled;
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		internal override void onAdded() { all.Add(this); }
 		internal override void afterClone(Dictionary<Object, Object> map)
 		{
-			states = states.ToDictionary(kv => kv.Key, kv => new AnimationState { name = kv.Key, clip = kv.Value.clip, speed = kv.Value.speed, wrapMode = kv.Value.wrapMode });
+			states = states.ToDictionary(kv => kv.Key, kv => new AnimationState { clip = kv.Value.clip, speed = kv.Value.speed, wrapMode = kv.Value.wrapMode });
 		}
-		public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode }; if (this.clip == null) this.clip = clip; }
+		public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState { clip = clip, wrapMode = clip.wrapMode }; if (this.clip == null) this.clip = clip; }
 		public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
 		public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-		public string playing { get { return states.Values.Where(s => s.enabled).Select(s => s.name).FirstOrDefault(); } }
-		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name)
 		{
 			AnimationState s = this[name];
@@ -361,10 +304,7 @@ namespace UnityEngine
 			s.time = 0;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
-		public void Sample() { }
 		internal void tick(float dt)
 		{
 			if (!enabled) return;
@@ -379,45 +319,31 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true, enabled = true;
+		public bool emit = true;
 		public int particleCount;
 		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
 		public void ClearParticles() { particleCount = 0; }
 	}
 	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public class ParticleSystem : Component
 	{
-		public struct Particle { public Vector3 position, velocity; public float lifetime, startLifetime, size; public Color32 color; }
-		public float startLifetime = 1f, startSpeed = 1f, startSize = 1f, emissionRate = 10f;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
-		bool playing;
+		public struct Particle { public Vector3 position; }
+		public float startLifetime = 1f;
 		List<Particle> particles = new List<Particle>();
-		public bool isPlaying { get { return playing; } }
-		public int particleCount { get { return particles.Count; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { particles.Clear(); }
-		public void Emit(int count) { for (int i = 0; i < count; i++) particles.Add(new Particle { position = transform.position, lifetime = startLifetime, startLifetime = startLifetime, size = startSize }); }
+		public void Emit(int count) { for (int i = 0; i < count; i++) particles.Add(new Particle { position = transform.position }); }
 		public int GetParticles(Particle[] into) { int n = Math.Min(into.Length, particles.Count); particles.CopyTo(0, into, 0, n); return n; }
 		public void SetParticles(Particle[] from, int size) { particles = from.Take(size).ToList(); }
 		internal override void afterClone(Dictionary<Object, Object> map) { particles = new List<Particle>(); }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public class Font : Object { }
 	[RequireComponent(typeof(MeshRenderer))]
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
 		public float characterSize = 1f;
-		public int fontSize;
-		public Font font;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 	}
-	public class GUIText : Behaviour { public string text = ""; }
 }

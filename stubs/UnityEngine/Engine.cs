@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static bool assetMode;
 		// while true (building a scene), Awake/OnEnable wait until the whole scene is built
 		public static bool loading;
-		public static int frame { get { return Time.frameCount; } }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -37,14 +36,11 @@ namespace UnityEngine
 
 		// ---- scenes -------------------------------------------------------------------------
 		public static void registerScene(string name, Action build) { scenes[name] = build; }
-		public static string loadedLevelName = "";
 		public static void loadScene(string name)
 		{
 			Action build;
 			if (!scenes.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings."); return; }
 			foreach (GameObject go in sceneObjects().Where(o => o.transform.parent == null && !o.keepOnLoad)) destroyNow(go);
-			loadedLevelName = name;
-			Time.levelLoaded();
 			loading = true;
 			try { build(); }
 			finally { endLoading(); }
@@ -92,10 +88,10 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) { go.keepOnLoad = false; destroyNow(go); }
 			objects.Clear(); behaviours.Clear(); pendingActivation.Clear(); pendingDestroy.Clear();
 			coroutines.Clear(); invokes.Clear(); scenes.Clear(); overlapping.Clear(); pairs.Clear();
-			levelToLoad = null; loadedLevelName = ""; assetMode = false; loading = false;
+			levelToLoad = null; assetMode = false; loading = false;
 			Resources.clear(); Time.reset(); Input.endFrame(); PlayerPrefs.reload(); Random.reseed();
 			Animation.all.Clear(); Camera.all.Clear(); Collider.all.Clear();
-			AudioListener.volume = 1f; AudioListener.pause = false; RenderSettings.fogColor = Color.gray;
+			AudioListener.volume = 1f; RenderSettings.fogColor = Color.gray;
 		}
 
 		static MonoBehaviour[] liveBehaviours() { behaviours.RemoveAll(b => b.destroyed); return behaviours.ToArray(); }
@@ -400,7 +396,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			advance(c);
@@ -452,10 +448,6 @@ namespace UnityEngine
 		internal static void cancelInvoke(MonoBehaviour mb, string method)
 		{
 			invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method));
-		}
-		internal static bool isInvoking(MonoBehaviour mb, string method)
-		{
-			return invokes.Any(i => i.target == mb && (method == null || i.method == method));
 		}
 		static void runInvokes()
 		{
@@ -517,11 +509,9 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;

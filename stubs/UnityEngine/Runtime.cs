@@ -16,29 +16,23 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
-		static float levelStart;
 		internal static void advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
-		internal static void levelLoaded() { levelStart = time; }
-		internal static void reset() { timeScale = 1f; deltaTime = time = realtimeSinceStartup = unscaledDeltaTime = levelStart = 0; frameCount = 0; }
+		internal static void reset() { timeScale = 1f; deltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch
 	{
-		internal int id, taps;
+		internal int id;
 		internal Vector2 pos, delta;
 		internal float dt;
 		internal TouchPhase ph;
@@ -46,7 +40,6 @@ namespace UnityEngine
 		public Vector2 position { get { return pos; } }
 		public Vector2 deltaPosition { get { return delta; } }
 		public float deltaTime { get { return dt; } }
-		public int tapCount { get { return taps; } }
 		public TouchPhase phase { get { return ph; } }
 	}
 
@@ -55,7 +48,6 @@ namespace UnityEngine
 		static readonly List<Touch> current = new List<Touch>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static Vector2 lastPosition;
-		public static bool multiTouchEnabled = true;
 
 		public static int touchCount { get { return current.Count; } }
 		public static Touch[] touches { get { return current.ToArray(); } }
@@ -63,8 +55,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return lastPosition; } }
 		public static Vector3 acceleration { get { return new Vector3(0, 0, -1f); } }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetButton(string name) { return false; }
 		public static bool GetButtonDown(string name) { return false; }
 		public static bool GetButtonUp(string name) { return false; }
@@ -74,7 +64,7 @@ namespace UnityEngine
 		public static void touch(Vector2 position, TouchPhase phase)
 		{
 			current.Clear();
-			current.Add(new Touch { id = 0, taps = 1, pos = position, delta = phase == TouchPhase.Began ? Vector2.zero : position - lastPosition, dt = Engine.frameLength, ph = phase });
+			current.Add(new Touch { id = 0, pos = position, delta = phase == TouchPhase.Began ? Vector2.zero : position - lastPosition, dt = Engine.frameLength, ph = phase });
 			lastPosition = position;
 		}
 		// stand-in API: a key pressed in the coming frame
@@ -82,19 +72,16 @@ namespace UnityEngine
 		internal static void endFrame() { current.Clear(); keysDown.Clear(); }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 	public static class Screen
 	{
 		public static int width = 480, height = 800;
 		public static float dpi = 240f;
-		public static int sleepTimeout;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown }
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application
 	{
@@ -105,9 +92,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string unityVersion { get { return "4.2.0f4"; } }
-		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage
 		{
@@ -127,10 +111,8 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string loadedLevelName { get { return Engine.loadedLevelName; } }
 		public static void LoadLevel(string name) { Engine.requestLoad(name); }
 		public static void OpenURL(string url) { Debug.Log("[Application.OpenURL] " + url); }
-		public static void Quit() { Engine.quit(); }
 		// nothing is drawn: the screenshot is an empty placeholder file
 		public static void CaptureScreenshot(string filename)
 		{
@@ -143,12 +125,10 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "Stand-in Android device"; } }
 		public static string operatingSystem { get { return "Android OS 4.4 (API-19)"; } }
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void write(object message, LogType type, string stack)
 		{
 			string text = message == null ? "Null" : message.ToString();
@@ -156,16 +136,9 @@ namespace UnityEngine
 			if (Application.logCallback != null) Application.logCallback(text, stack ?? "", type);
 		}
 		public static void Log(object message) { write(message, LogType.Log, null); }
-		public static void Log(object message, Object context) { write(message, LogType.Log, null); }
 		public static void LogWarning(object message) { write(message, LogType.Warning, null); }
-		public static void LogWarning(object message, Object context) { write(message, LogType.Warning, null); }
 		public static void LogError(object message) { write(message, LogType.Error, Environment.StackTrace); }
-		public static void LogError(object message, Object context) { write(message, LogType.Error, Environment.StackTrace); }
 		public static void LogException(Exception e) { write(e.GetType().Name + ": " + e.Message, LogType.Exception, e.StackTrace); Console.WriteLine(e.StackTrace); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	// kept as text lines "type<TAB>key<TAB>value" (escaped) in UNITY_DATA_DIR/playerprefs.txt
@@ -197,18 +170,12 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 	}
 
-	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } public float progress { get { return 1f; } } }
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Resources
 	{
@@ -217,9 +184,6 @@ namespace UnityEngine
 		public static void add(string path, Object asset) { registry[path] = asset; }
 		internal static void clear() { registry.Clear(); }
 		public static Object Load(string path) { Object o; return registry.TryGetValue(path, out o) ? o : null; }
-		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static Object[] LoadAll(string path, Type type)
 		{
 			string prefix = path.TrimEnd('/') + "/";
@@ -228,13 +192,11 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public static class RenderSettings
 	{
 		public static bool fog;
-		public static FogMode fogMode = FogMode.Linear;
-		public static Color fogColor = Color.gray, ambientLight = Color.gray;
-		public static float fogStartDistance, fogEndDistance = 300f, fogDensity = 0.01f;
+		public static Color fogColor = Color.gray;
+		public static float fogStartDistance, fogEndDistance = 300f;
 	}
 
 	public static class Handheld
@@ -246,9 +208,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		// the project's own layer names get the free slots from 8 on, as its tag manager would
 		public static int NameToLayer(string name)
 		{
@@ -258,31 +217,26 @@ namespace UnityEngine
 			names.Add(name);
 			return names.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	public static class StaticBatchingUtility
 	{
-		public static void Combine(GameObject root) { }
 		public static void Combine(GameObject[] gos, GameObject root) { }
 	}
 
 	public class TextAsset : Object
 	{
 		string content;
-		public TextAsset() { content = ""; }
 		// stand-in API: a text asset from a data file's contents
 		public TextAsset(string text) { content = text ?? ""; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 	}
 
 	// The Android bridge of a plain device: the few Java classes the scripts ask about.
@@ -295,10 +249,8 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { javaClass = className; }
 		public void Dispose() { }
 		public T Call<T>(string method, params object[] args) { return (T)AndroidDevice.call(this, method, args); }
-		public void Call(string method, params object[] args) { AndroidDevice.call(this, method, args); }
 		public T GetStatic<T>(string field) { return (T)AndroidDevice.getStatic(javaClass, field); }
 		public T CallStatic<T>(string method, params object[] args) { return (T)AndroidDevice.callStatic(javaClass, method, args); }
-		public void CallStatic(string method, params object[] args) { AndroidDevice.callStatic(javaClass, method, args); }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className, null) { } }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public Hashtable headers { get { var h = new Hashtable(); h["Content-Type"] = "application/x-www-form-urlencoded"; return h; } }
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public byte[] data
 		{
 			get
@@ -36,14 +35,11 @@ namespace UnityEngine
 		static int requests;
 		// stand-in API: requests not answered yet (the host lets real time pass for them)
 		public static int inFlight { get { return requests; } }
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
-			this.url = url;
 			System.Threading.Interlocked.Increment(ref requests);
 			request = Task.Run(() => fetch(url, postData, headers)).ContinueWith(t => { System.Threading.Interlocked.Decrement(ref requests); return t.Result; });
 		}
@@ -75,15 +71,11 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		Tuple<byte[], string> result { get { return request.IsCompleted ? request.Result : Tuple.Create(new byte[0], (string)null); } }
 		public string error { get { return result.Item2; } }
-		public byte[] bytes { get { return result.Item1; } }
 		public string text { get { return Encoding.UTF8.GetString(result.Item1); } }
 		// no image decoding here: the texture keeps its pixels
-		public Texture2D texture { get { return new Texture2D(2, 2); } }
 		public void LoadImageIntoTexture(Texture2D tex) { }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

@@ -9,9 +9,9 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInCubic, easeInOutCubic, easeInQuint, easeOutQuint, easeInSine, easeOutSine, easeOutExpo, easeInBack, easeOutBack, easeOutElastic, easeOutBounce }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
-	public string type, tweenName;	// type: move, scale, rotate, shake, value
+	public string type;	// type: move, scale, rotate, shake, value
 	Hashtable args;
 	bool isFrom, islocal, ignoreTimeScale, paused, running, done, killed, isColor, isVector;
 	float time, delay, elapsed, lastReal, f0, f1;
@@ -70,7 +70,6 @@ public class iTween : MonoBehaviour
 	{
 		args = a;
 		this.type = type;
-		tweenName = a["name"] as string;
 		time = a.Contains("time") ? F(a["time"]) : 1f;
 		delay = a.Contains("delay") ? F(a["delay"]) : 0f;
 		islocal = a["islocal"] is bool l && l;
