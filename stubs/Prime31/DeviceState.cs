@@ -1,5 +1,6 @@
 // Part of the Prime31 stand-ins: what a service's SDK keeps on the device (a sign-in, a token), as a
 // JSON file in the device's folder (Application.persistentDataPath, which UNITY_DATA_DIR names).
+using System;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
@@ -16,6 +17,12 @@ namespace Prime31
 			return File.Exists(path(name)) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path(name)), options) : new T();
 		}
 
-		public static void save<T>(string name, T state) { File.WriteAllText(path(name), JsonSerializer.Serialize(state, options)); }
+		// loads the state, lets edit change it, and keeps it
+		public static void change<T>(string name, Action<T> edit) where T : new()
+		{
+			T state = load<T>(name);
+			edit(state);
+			File.WriteAllText(path(name), JsonSerializer.Serialize(state, options));
+		}
 	}
 }

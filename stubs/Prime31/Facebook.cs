@@ -105,7 +105,7 @@ namespace Prime31
 		internal const string localId = "local-player", localName = "Local Player";
 		internal class Session { public string accessToken; public List<string> permissions = new List<string>(); public int? postedScore; }
 		static Session session { get { return DeviceState.load<Session>("facebook"); } }
-		internal static void change(Action<Session> edit) { Session s = session; edit(s); DeviceState.save("facebook", s); }
+		internal static void change(Action<Session> edit) { DeviceState.change("facebook", edit); }
 		static List<string> permissions { get { return session.permissions; } }
 		static int? postedScore { get { return session.postedScore; } }
 

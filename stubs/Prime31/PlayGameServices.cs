@@ -60,9 +60,7 @@ namespace Prime31
 
 		public static void authenticate()
 		{
-			Account a = account;
-			a.signedIn = true;
-			DeviceState.save("playgames", a);
+			DeviceState.change<Account>("playgames", a => a.signedIn = true);
 			Debug.Log("[PlayGameServices] signed in as " + localName);
 			GPGManager.raiseAuthenticationSucceeded(localId);
 		}
@@ -71,12 +69,9 @@ namespace Prime31
 
 		public static void submitScore(string leaderboardId, long score)
 		{
-			Account a = account;
-			if (!a.signedIn) { Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + ": not signed in"); return; }
-			long best;
-			if (!a.leaderboards.TryGetValue(leaderboardId, out best) || score > best) a.leaderboards[leaderboardId] = score;
-			DeviceState.save("playgames", a);
-			Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + " (best " + a.leaderboards[leaderboardId] + ")");
+			if (!signedIn) { Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + ": not signed in"); return; }
+			DeviceState.change<Account>("playgames", a => { long best; if (!a.leaderboards.TryGetValue(leaderboardId, out best) || score > best) a.leaderboards[leaderboardId] = score; });
+			Debug.Log("[PlayGameServices] submitScore " + leaderboardId + " " + score + " (best " + leaderboards[leaderboardId] + ")");
 		}
 
 		public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalWindow)
