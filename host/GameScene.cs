@@ -410,8 +410,8 @@ namespace GameHost
 			GameObject plusOne = Blank.child(continuePopup.gameObject, "plusOneButton", new Vector3(1.2f, -3.2f, 0), true);
 			Blank.fill(plusOne.AddComponent<PlusOneButton>()).popup = continuePopup;
 			// the offers sit in mainContainer, which a watched video hides for the continue button
-			foreach (Component c in new Component[] { continuePopup.requiredMelonsText, continuePopup.saveMeText, continuePopup.freeText, continuePopup.saveMeButton.transform, continuePopup.watchVideo.transform, like.transform, plusOne.transform })
-				c.transform.parent = continuePopup.mainContainer.transform;
+			foreach (Transform t in new[] { continuePopup.requiredMelonsText.transform, continuePopup.saveMeText.transform, continuePopup.freeText.transform, continuePopup.saveMeButton.transform, continuePopup.watchVideo.transform, like.transform, plusOne.transform })
+				t.parent = continuePopup.mainContainer.transform;
 			popup<YesNoPopup>("yesNoPopupPrefab");
 			// the summary's goal texts fade out and in with their CCTextProperties when a goal is replaced
 			foreach (Goal goal in popup<EndGamePopup>("endGamePopupPrefab").summaryGoals.currentGoalsScr)
