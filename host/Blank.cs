@@ -65,7 +65,7 @@ namespace GameHost
 				if (widget) fill(c);
 				return c;
 			}
-			if (t == typeof(Material)) return new Material(Shader.Find(name)) { name = name };
+			if (t == typeof(Material)) return new Material(Shader.Find("Diffuse")) { name = name };
 			if (t == typeof(AudioClip)) return AudioClip.create(name, 1f);
 			if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(32, 32) { name = name };
 			if (t == typeof(Shader)) return Shader.Find(name);

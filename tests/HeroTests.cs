@@ -13,7 +13,7 @@ public class HeroTests
 		using (Play p = new Play(before: () => Configuration.unlockedCharacter(CharacterData.BUG_2, true)).run())
 		{
 			p.obstacleAhead(0.6f);
-			p.Do("wait 7.5", "tap nextButton", "tap heroesButton", "swipe left", "wait 1.5");
+			p.Do("wait 7.5", "tap nextButton", "tap heroesButton", "swipe left", "wait 0.5");
 			string screen = p.look();
 			Assert.Contains("HeroChooserPopup(Clone)/charName: \"Zippy\"", screen);
 			Assert.Contains("selectHeroText: \"" + Localizer.getString("chooseHero_select") + "\"", screen);

@@ -38,6 +38,13 @@ public class InputTests
 		other.AddComponent<BoxCollider>();
 		other.transform.position = new Vector3(-1, -1, 5);
 		TapCounter counter = button.AddComponent<TapCounter>();
+		// registered first, on another layer, right behind the button: its own raycast meets only itself
+		GameObject behind = new GameObject("behind");
+		behind.layer = 9;
+		behind.AddComponent<BoxCollider>();
+		behind.transform.position = new Vector3(1, 1, 6);
+		TapCounter behindCounter = behind.AddComponent<TapCounter>();
+		InteractionUtils.addObject(behind, "onTap", behind, cam);
 		InteractionUtils.addObject(button, "onTap", button, cam);
 		Engine.step();
 
@@ -48,5 +55,6 @@ public class InputTests
 		Vector2 onButton = cam.WorldToScreenPoint(button.transform.position);
 		touch(onButton, TouchPhase.Began); touch(onButton, TouchPhase.Ended); Engine.run(0.2f);
 		Assert.Equal(1, counter.taps);
+		Assert.Equal(0, behindCounter.taps);
 	}
 }

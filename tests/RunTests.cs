@@ -151,6 +151,7 @@ public class RunTests
 			Assert.Equal(0, Configuration.lightnings());
 			Assert.Equal(1, LevelController.instance.usedFlashes);
 			p.Do("wait 0.5");
+			Assert.Equal(90f, Camera.main.fieldOfView);
 			start = Play.player.transform.position;
 			p.Do("wait 1");
 			Assert.True(Vector3.Distance(start, Play.player.transform.position) > normal + 2);
@@ -170,6 +171,7 @@ public class RunTests
 			Play.pickupAhead("Drunken", 0.4f);
 			p.Do("wait 0.5");
 			Assert.True(DrunkController.instance.hasDrunk);
+			Assert.NotEqual(60f, Camera.main.fieldOfView);
 			p.Do("swipe left", "wait 0.3");
 			Assert.Equal(2, LevelController.getCurrentPath());
 			p.noExceptions();
@@ -193,6 +195,7 @@ public class RunTests
 			Assert.False(Play.player.GetComponent<Character>().dead);
 			Assert.False(LevelController.instance.paused);
 			Assert.Equal(1, LevelController.instance.saveMeUsed);
+			Assert.Equal(1, LevelController.instance.usedMelons);
 			p.noExceptions();
 		}
 	}

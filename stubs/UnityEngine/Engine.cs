@@ -347,14 +347,15 @@ namespace UnityEngine
 			converted = value;
 			if (value == null) return !p.IsValueType;
 			if (p.IsInstanceOfType(value)) return true;
-			if (p.IsPrimitive && value is IConvertible && value.GetType().IsPrimitive)
+			// a fraction never goes into a whole-number parameter: the method is not called
+			if (p.IsPrimitive && value is IConvertible && value.GetType().IsPrimitive && !((value is float || value is double) && p != typeof(float) && p != typeof(double)))
 			{
 				try { converted = Convert.ChangeType(value, p); return true; } catch (Exception) { }
 			}
 			return false;
 		}
 		// Unity's SendMessage: every MonoBehaviour on the object with a method of that name is called;
-		// a value given is passed to a one-parameter method (numbers converted to its numeric type).
+		// a value given is passed to a one-parameter method (whole numbers converted to its numeric type).
 		internal static bool sendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
 		{
 			bool received = false;

@@ -13,7 +13,7 @@ public class iTween : MonoBehaviour
 
 	public string type;	// type: move, scale, rotate, shake, value
 	Hashtable args;
-	bool isFrom, islocal, ignoreTimeScale, paused, running, done, killed, isColor, isVector;
+	bool isFrom, islocal, ignoreTimeScale, paused, running, done, killed, isColor, isVector, isInt;
 	float time, delay, elapsed, lastReal, f0, f1;
 	EaseType ease;
 	LoopType loop;
@@ -81,7 +81,7 @@ public class iTween : MonoBehaviour
 			object fr = a["from"], to = a["to"];
 			if (fr is Color) { isColor = true; c0 = (Color)fr; c1 = (Color)to; }
 			else if (fr is Vector3) { isVector = true; v0 = (Vector3)fr; v1 = (Vector3)to; }
-			else { f0 = F(fr); f1 = F(to); }
+			else { f0 = F(fr); f1 = F(to); isInt = fr is int && to is int; }
 		}
 		isFrom = from;
 		if (from) {
@@ -181,6 +181,7 @@ public class iTween : MonoBehaviour
 		if (type == "value") {
 			if (isColor) Send("onupdate", new Color(L(c0.r, c1.r, f), L(c0.g, c1.g, f), L(c0.b, c1.b, f), L(c0.a, c1.a, f)), true);
 			else if (isVector) Send("onupdate", V(v0, v1, f), true);
+			else if (isInt) Send("onupdate", Convert.ToInt32(L(f0, f1, f)), true);
 			else Send("onupdate", L(f0, f1, f), true);
 			return;
 		}

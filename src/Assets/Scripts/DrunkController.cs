@@ -188,7 +188,7 @@ public class DrunkController : MonoBehaviour
 		startZoomOut();
 	}
 	//-----------------------------------------------------------
-	void onDrunkenFovUpdate(int val)
+	void onDrunkenFovUpdate(float val)
 	{
 		instance.cameraScript.gameObject.camera.fieldOfView = val;
 	}

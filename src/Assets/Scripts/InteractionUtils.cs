@@ -89,7 +89,7 @@ public class InteractionUtils : MonoBehaviour {
 						{
 							if(hit.transform.gameObject != hitObject)
 							{
-								break;
+								continue;
 							}
 							GameObject myGo = hash["go"] as GameObject;
 							if((myGo.collider!=null && hit.collider == myGo.collider)

@@ -278,7 +278,7 @@ public class LevelController : MonoBehaviour
 	public void onContinueYes()
 	{
 		resetLevel();
-		int price = Mathf.Max(1,(int)Mathf.Pow(2,deaths) - Configuration.upgrade("saveMeCost")*PowerUp.UPDATE_SAVE_ME_COST);
+		int price = Mathf.Max(1,Mathf.Min(deaths, 256) - Configuration.upgrade("saveMeCost")*PowerUp.UPDATE_SAVE_ME_COST);
 		usedMelons += price;
 		saveMeUsed++;
 	}
@@ -1057,7 +1057,7 @@ public class LevelController : MonoBehaviour
 	{
 		modifiedSpeed = val;
 	}
-	private void onLightningFovUpdate(int val)
+	private void onLightningFovUpdate(float val)
 	{
 		cameraScript.gameObject.camera.fieldOfView = val;
 	}

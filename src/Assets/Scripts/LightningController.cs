@@ -56,7 +56,7 @@ public class LightningController : MonoBehaviour
 			else
 			{
 				iTween.Resume(instance.gameObject, "value");
-				instance.audio.Play();
+				if (!instance.almostCompleteCallbackSent) instance.audio.Play();
 			}
 		}
 	}

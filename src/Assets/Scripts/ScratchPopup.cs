@@ -53,7 +53,7 @@ public class ScratchPopup : MonoBehaviour
         Configuration.lastScreen(FlurryEvents.SCREEN_SCRATCH_CARD);
 
         hudCam = Utils.getCamera("HudCam");
-        raycastLayer = -LayerMask.NameToLayer("HUD");
+        raycastLayer = 1 << LayerMask.NameToLayer("HUD");
 
         titleText.Font = FontLocalizer.getFont();
         titleText.renderer.materials = new Material[]

@@ -187,13 +187,13 @@ public class CursorUtils : MonoBehaviour
 	
     public static float distanceFromCam(GameObject obj, Camera cam)
     {
-        var dist = Vector3.Distance(obj.transform.position, cam.transform.position);
+        var dist = Vector3.Dot(obj.transform.position - cam.transform.position, cam.transform.forward);
         return dist;
     }
 	
     public static float distanceFromCam(GameObject obj)
     {
-        var dist = Vector3.Distance(obj.transform.position, Camera.main.transform.position);
+        var dist = Vector3.Dot(obj.transform.position - Camera.main.transform.position, Camera.main.transform.forward);
         return dist;
     }
 }

@@ -71,7 +71,7 @@ public class SpinningObjects : MonoBehaviour {
 	{
 		float angle;
 		if(!isRotating) {
-			angle = ((360/numberOfObjects) * currNum); 
+			angle = ((360f/numberOfObjects) * currNum); 
 			objectAngles[currNum] = angle;
 		} else {
 			angle = objectAngles[currNum];
@@ -94,7 +94,7 @@ public class SpinningObjects : MonoBehaviour {
 	private void DestroyObjects()
 	{
 		foreach(Transform trans in spinObjectsTrans) {
-			Destroy(trans);
+			Destroy(trans.gameObject);
 		}
 		
 		this.enabled = false;

@@ -37,7 +37,7 @@ public class TiltUtils : MonoBehaviour {
 		}
 		else{
 			dir.x = LowPassFilterAccelerometer().x;
-			dir.y = LowPassFilterAccelerometer().y;
+			dir.y = lowPassValue.y;
 		}
 	}
 

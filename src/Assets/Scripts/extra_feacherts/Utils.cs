@@ -57,7 +57,7 @@ public class Utils{
 	public static UnityEngine.Object[] randomizeBuiltinArray(UnityEngine.Object[] arr, int seed) {
 		UnityEngine.Random.seed = seed;
 		for (var i = arr.Length - 1; i > 0; i--) {
-			var r = UnityEngine.Random.Range(0,i);
+			var r = UnityEngine.Random.Range(0,i+1);
 			var tmp = arr[i];
 			arr[i] = arr[r];
 			arr[r] = tmp;

@@ -115,6 +115,7 @@ public class ChooseHeroPopup : MonoBehaviour
 			upgradesCount.SetActive(false);
 		} else {
 			upgradesCount.SetActive(true);	
+			iTween.Stop(upgradesCount);
 			startScaleUp ();
 		}
 	}

@@ -16,6 +16,7 @@ public class SlidingIcons : MonoBehaviour
 	private int heroNumber = 0;
 	private float pointToReach = 0.0f;
 	private bool isAnimating = false;
+	private float velocity = 0.0f;
 	
 	private Hashtable charIds = new Hashtable();
 	
@@ -38,7 +39,7 @@ public class SlidingIcons : MonoBehaviour
 			icons[i].transform.position = new Vector3(transform.position.x + i*(iconSizeX + xOffset), transform.position.y, transform.position.z);
 			
 			ib.criticalPoint = anchorPoint;
-			ib.maxDistance = transform.position.x + 1.3f*(iconSizeX + xOffset);
+			ib.maxDistance = 1.3f*(iconSizeX + xOffset);
 			
 			InteractionUtils.addObject(icons[i], "startTransition", gameObject, cam, new Hashtable()
 					{
@@ -69,7 +70,6 @@ public class SlidingIcons : MonoBehaviour
 	{
 		if(!isAnimating) return;
 		
-		float velocity = 0.0f;
 		float result = Mathf.SmoothDamp(transform.position.x, pointToReach, ref velocity, slidingSpeed);
 		transform.position = new Vector3(result, transform.position.y, transform.position.z);
 		
@@ -79,6 +79,7 @@ public class SlidingIcons : MonoBehaviour
 			
 			fireChangeBigHeroEvent((string)charIds[heroNumber]);
 			isAnimating = false;
+			velocity = 0.0f;
 		}
 	}
 	
