@@ -23,8 +23,10 @@ public class ServiceJobTests
 	[Fact]
 	public void job21_friendsButtonSignsInToPlayGamesForTheRewardAndListsTheScores()
 	{
+		using (Printed printed = new Printed())
 		using (Play p = new Play(before: () => Configuration.highestScore(1234)))
 		{
+			Assert.Contains("[PlayGameServices] init", printed.ToString());
 			p.Do("tap friendsButton");
 			Assert.Contains("LoginPopup(Clone)/rewardText: \"5\"", p.look());
 			p.Do("tap googleButton");

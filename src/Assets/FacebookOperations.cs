@@ -207,6 +207,12 @@ public class FacebookOperations : MonoBehaviour
 		if (string.IsNullOrEmpty(error))
 		{
 			print("Score result: " + result);
+			FacebookUserScores userScores = SimpleJson.decodeObject<FacebookUserScores>(result);
+			foreach (FacebookUser scored in userScores.data)
+				foreach (FacebookUser user in usersList)
+					if (user.user.id == scored.user.id)
+						user.score = scored.score;
+			usersList.Sort();
 		}
 		else
 		{
@@ -424,6 +430,8 @@ public class FacebookOperations : MonoBehaviour
 	void onMeLoaded( string error, FacebookMeResult meResult )
 	{
 		print("OnMeLoaded error: " + error);
+		if( !string.IsNullOrEmpty( error ) )
+			return;
 		if( Configuration.fbDataCollected() == false )
 		{
 			if (Application.isEditor==false)
@@ -463,6 +471,7 @@ public class FacebookOperations : MonoBehaviour
 		if( !string.IsNullOrEmpty( error ) )
 		{
 			Debug.Log("Facebook: Error occured while fetching permissions: " + error);
+			return;
 		}
 		
 		for( int i = 0; i < publishPermissions.Length; ++i )

@@ -31,9 +31,9 @@ public class AchievementsAndScoresOperations : MonoBehaviour {
 		GPGManager.loadScoresFailedEvent += GPGSloadScoresFailedEvent;
 		GPGManager.loadScoresSucceededEvent += GPGSloadScoresSucceededEvent;
 
+		PlayGameServices.init( Configuration.GOOGLE_PLAY_GAME_SERVICES_ID, false, true, false);
 		if(PlayGameServices.isSignedIn())
 		{
-			PlayGameServices.init( Configuration.GOOGLE_PLAY_GAME_SERVICES_ID, false, true, false);
 			PlayGameServices.authenticate();
 			print("GPGS - authenticate");
 		}
@@ -77,14 +77,18 @@ public class AchievementsAndScoresOperations : MonoBehaviour {
 	
 	public void openLeadeboard(string leaderboardId)
 	{
+		bool signedIn = PlayGameServices.isSignedIn();
+		GPGSshowLeaderBoardAfterLogin = !signedIn;
 		justLogin(true);
-		if(GOOGLE_PLAY_SERVICES_ENABLED && PlayGameServices.isSignedIn())
+		if(GOOGLE_PLAY_SERVICES_ENABLED && signedIn)
 			PlayGameServices.showLeaderboards();
 
 	}
 	
 	public void updateFriendScores()
 	{
+		GPGManager.loadScoresFailedEvent -= GPGSloadScoresFailedEvent;
+		GPGManager.loadScoresSucceededEvent -= GPGSloadScoresSucceededEvent;
 		GPGManager.loadScoresFailedEvent += GPGSloadScoresFailedEvent;
 		GPGManager.loadScoresSucceededEvent += GPGSloadScoresSucceededEvent;
 		PlayGameServices.loadScoresForLeaderboard( LeaderboardIds.GOOGLE_PLAY_GAME_SERVICES_IDS["score"].ToString(), GPGLeaderboardTimeScope.AllTime, true, false );

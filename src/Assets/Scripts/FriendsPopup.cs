@@ -127,6 +127,10 @@ public class FriendsPopup : MonoBehaviour
 
                 friendsOnScreen.RemoveRange(size, friendsOnScreen.Count - size);
             }
+            else
+            {
+                loadingText.Text = Localizer.getString("friendsPopup_noFriends");
+            }
         }
     }
 

@@ -23,6 +23,7 @@ public class InternetConnectivity : MonoBehaviour {
 			print ("connected to internet");
 			connected = true;
 		}
+		www.Dispose();
 		sendFlurryEvent();
 	}
 	

@@ -36,6 +36,7 @@ public class FriendHighscore : MonoBehaviour
 	
 	public void Start()
 	{		
+		GPGManager.profileImageLoadedAtPathEvent -= profileImageLoadedAtPathEvent;
 		GPGManager.profileImageLoadedAtPathEvent += profileImageLoadedAtPathEvent;	
 		
 		nameText.renderer.material.shader = textShader;
@@ -58,6 +59,8 @@ public class FriendHighscore : MonoBehaviour
 			updateDataFacebook();
 			break;
 		case FRIEND_SERVICE.OTHER:
+			GPGManager.profileImageLoadedAtPathEvent -= profileImageLoadedAtPathEvent;
+			GPGManager.profileImageLoadedAtPathEvent += profileImageLoadedAtPathEvent;
 			updateDataOther();
 			break;
 		default:

@@ -27,6 +27,7 @@ public class LikeButton : MonoBehaviour {
 	}
 	
 	IEnumerator openUrlInApp() {
+		openedApp = false;
 		Application.OpenURL(pageUrl);
 		
 		yield return new WaitForSeconds(1.0f);

@@ -17,6 +17,7 @@ public class LoginButton : MonoBehaviour {
 	
 	private void onButtonPressed() {
 		SoundManager.playButton();
+		FacebookManager.sessionOpenedEvent += onLoginSucceeded;
 		FacebookOperations.instance.realLogin(true);
 		logFlurryEvent();
 		if(isOnLoginPopup) {
