@@ -35,7 +35,13 @@ public class AdMediationLoader : MonoBehaviour {
 			if (string.IsNullOrEmpty(www.error)) {
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.XmlResolver = null;
-				xmlDoc.LoadXml(www.text);
+				try {
+					xmlDoc.LoadXml(www.text);
+				} catch (XmlException e) {
+					Debug.Log("ERROR: " + e.Message);
+					loadLocalXml();
+					yield break;
+				}
 				parseData(xmlDoc);
 			}else{
 				Debug.Log("ERROR: " + www.error);

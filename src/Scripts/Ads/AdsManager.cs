@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class AdsManager : MonoBehaviour {
 	
 	public static AdsManager instance = null;
-	public static int NUMBER_OF_CLICKS;
+	public static int NUMBER_OF_CLICKS = 1;
 	public static bool ADS_ENABLED = false;
 	public static List<AdProviderObject> AD_PROVIDERS_LIST;
 	
@@ -173,7 +173,7 @@ public class AdsManager : MonoBehaviour {
 	
 	private float pidValue(float showRate, float processValue) {
 		float prev_err = err;
-		err = showRate - (processValue * globalProcessValue * 100);
+		err = showRate - (globalProcessValue == 0 ? 0 : processValue / globalProcessValue * 100);
 		float P_err = err;
 		I_err += prev_err;
 		float D_err = err - prev_err;

@@ -117,6 +117,8 @@ public class VungleOperations : MonoBehaviour
 		private void onGoogleVungleMoviePlayedEvent()
 		{
 			print("onGooglevungleMoviePlayedEvent - give money");
+			AudioListener.volume = Configuration.soundIsOn()?1f:0f;
+			Configuration.isPlayingVideoAd = false;
 			
 			adPlayed();
 		}
