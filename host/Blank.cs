@@ -14,7 +14,7 @@ namespace GameHost
 		// array fields that need a number of elements, "Type.field" -> length (sound lists get two clips)
 		public static readonly Dictionary<string, int> lengths = new Dictionary<string, int>
 		{
-			{ "UpgradeGroup.bars", 5 }, { "NewHighScoreAnimation.highScoreLetters", 12 },
+			{ "UpgradeGroup.bars", 5 }, { "NewHighScoreAnimation.highScoreLetters", 2 },
 			{ "PauseGoals.currentGoalsScr", 3 }, { "SummaryGoals.currentGoalsScr", 3 }, { "SummaryGoals.effects", 3 },
 		};
 		// types that are never made here: cameras and scene singletons are wired by the scene, popups are prefabs

@@ -41,6 +41,20 @@ public class RunTests
 	}
 
 	[Fact]
+	public void job2_passingASavedBestOver1000ShowsTheNewHighscoreBanner()
+	{
+		using (Play p = new Play(before: () => Configuration.highestScore(1001)).run())
+		{
+			LevelController.instance.cherries = 500;
+			p.Do("wait 1");
+			string screen = p.look();
+			Assert.Contains("highScoreLetters0: \"NEW\"", screen);
+			Assert.Contains("highScoreLetters1: \"HIGHSCORE\"", screen);
+			p.noExceptions();
+		}
+	}
+
+	[Fact]
 	public void job2_firstRunIsTheTutorial()
 	{
 		using (Play p = new Play(returningPlayer: false).run())
