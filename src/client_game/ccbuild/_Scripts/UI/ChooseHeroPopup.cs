@@ -206,8 +206,6 @@ public class ChooseHeroPopup : MonoBehaviour
                 for (int i = 0; i < path.Length; i++)
                     path[i] = path[i] + new Vector3(0, 0, (0.5f * currentChar));
 
-                GameObject targetPiece = Camera.main.gameObject;
-
                 Hashtable h = new Hashtable();
                 h.Add("path", path);
                 h.Add("movetopath", false);
@@ -217,7 +215,7 @@ public class ChooseHeroPopup : MonoBehaviour
                 h.Add("easetype", "easeInOutCubic");
                 h.Add("oncomplete", "onSwitchHeroAnimEnd");
                 h.Add("oncompletetarget", gameObject);
-                iTween.MoveTo(targetPiece, h);
+                iTween.MoveTo(Camera.main.gameObject, h);
             }
         }
     }
@@ -237,8 +235,6 @@ public class ChooseHeroPopup : MonoBehaviour
                 for (int i = 0; i < path.Length; i++)
                     path[i] = path[i] + new Vector3(0, 0, (0.5f * currentChar));
 
-                GameObject targetPiece = Camera.main.gameObject;
-
                 Hashtable h = new Hashtable();
                 h.Add("path", path);
                 h.Add("movetopath", false);
@@ -248,7 +244,7 @@ public class ChooseHeroPopup : MonoBehaviour
                 h.Add("easetype", "easeInOutCubic");
                 h.Add("oncomplete", "onSwitchHeroAnimEnd");
                 h.Add("oncompletetarget", gameObject);
-                iTween.MoveTo(targetPiece, h);
+                iTween.MoveTo(Camera.main.gameObject, h);
 
                 Character oldChar = characters[currentChar];
                 oldChar.enableIdleAnim(false);
@@ -397,13 +393,11 @@ public class ChooseHeroPopup : MonoBehaviour
         }
         else
         {
-            GameObject targetPiece = levelRequired.gameObject;
-
             Hashtable ht = new Hashtable();
             ht.Add("x", 0.5f);
             ht.Add("time", 0.2f);
             ht.Add("easetype", "linear");
-            iTween.ShakePosition(targetPiece, ht);
+            iTween.ShakePosition(levelRequired.gameObject, ht);
         }
     }
 
@@ -425,8 +419,6 @@ public class ChooseHeroPopup : MonoBehaviour
 
     void startScaleUp()
     {
-        GameObject targetPiece = upgradesCount;
-
         Hashtable ht = new Hashtable();
         ht.Add("x", upgradesCount.transform.localScale.x - 0.2f);
         ht.Add("y", upgradesCount.transform.localScale.y - 0.2f);
@@ -436,7 +428,7 @@ public class ChooseHeroPopup : MonoBehaviour
         ht.Add("onComplete", "onScaledUp");
         ht.Add("onCompleteTarget", gameObject);
 
-        iTween.ScaleTo(targetPiece, ht);
+        iTween.ScaleTo(upgradesCount, ht);
     }
 
     void onScaledUp()
@@ -446,8 +438,6 @@ public class ChooseHeroPopup : MonoBehaviour
 
     void startScaleDown()
     {
-        GameObject targetPiece = upgradesCount;
-
         Hashtable ht = new Hashtable();
         ht.Add("x", upgradesCount.transform.localScale.x + 0.2f);
         ht.Add("y", upgradesCount.transform.localScale.y + 0.2f);
@@ -457,7 +447,7 @@ public class ChooseHeroPopup : MonoBehaviour
         ht.Add("onComplete", "onScaledDown");
         ht.Add("onCompleteTarget", gameObject);
 
-        iTween.ScaleTo(targetPiece, ht);
+        iTween.ScaleTo(upgradesCount, ht);
     }
 
     void onScaledDown()

@@ -58,8 +58,6 @@ public class ContinuePopup : MonoBehaviour
 
         audio.Play();
 
-        GameObject targetPiece = timerBarFill;
-
         Hashtable ht = new Hashtable();
         ht.Add("x", 1);
         ht.Add("time", seconds);
@@ -68,7 +66,7 @@ public class ContinuePopup : MonoBehaviour
         ht.Add("onComplete", "onTimerFillCompleted");
         ht.Add("onCompleteTarget", gameObject);
 
-        iTween.ScaleFrom(targetPiece, ht);
+        iTween.ScaleFrom(timerBarFill, ht);
     }
 
     void onTimerFillCompleted()
