@@ -98,7 +98,7 @@ public class ChooseHeroPopup : MonoBehaviour
                 int currentUpgrade = Configuration.upgrade(Upgrades.UPGRADE_IDS[i]);
                 int price = (int)Upgrades.PRICE_BASE[Upgrades.UPGRADE_IDS[i]];
 
-                if (currentUpgrade < 5)
+                if (currentUpgrade < Upgrades.MAX_UPGRADES)
                 {
                     int upgradePrice = price + (((price * (currentUpgrade + 1)) + (price * currentUpgrade)) * (currentUpgrade + 1));
 

@@ -149,7 +149,7 @@ public class HeroChooserPopup : MonoBehaviour
 			{
 				int currentUpgradeLevel = Configuration.upgrade(Upgrades.UPGRADE_IDS[i]);
 				int basePrice = (int)Upgrades.PRICE_BASE[Upgrades.UPGRADE_IDS[i]];
-				if(currentUpgradeLevel < 5)
+				if(currentUpgradeLevel < Upgrades.MAX_UPGRADES)
 				{
 					int price = Upgrades.calcPrice(basePrice, currentUpgradeLevel);
 					if(Configuration.cherries() >= price)
