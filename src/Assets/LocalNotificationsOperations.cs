@@ -35,13 +35,12 @@ public class LocalNotificationsOperations : MonoBehaviour
 		}
 		
 		dt = dt.AddTicks(notificationTime.Ticks - dt.Ticks);
-		TimeSpan notificationTimespan = dt.Subtract(DateTime.Now);
 		
-		int[] solution = new int[NUM_NOTIF];
-		solution[0] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
+		int[] delays = new int[NUM_NOTIF];
+		delays[0] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
 		
 		dt = dt.AddHours(72);
-		solution[1] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
+		delays[1] = (int)dt.Subtract(DateTime.Now).TotalSeconds;
 
 		EtceteraAndroid.cancelNotification(Configuration.currentNotifIdAndroid());
 		for (int i=0; i<NUM_NOTIF; ++i)
@@ -49,11 +48,11 @@ public class LocalNotificationsOperations : MonoBehaviour
 		
 		if (Configuration.notifications() == true)
 		{
-			int localNotifWantsChristmasReminder = 0;
+			int notificationId = 0;
 			for (int i=0; i<NUM_NOTIF; ++i)
 			{
-				localNotifWantsChristmasReminder = EtceteraAndroid.scheduleNotification(solution[i],Configuration.APP_NAME, Localizer.getString("notif1"), Localizer.getString("notif1"), "scratchCard");
-				Configuration.localNotifIdAndroid(i, localNotifWantsChristmasReminder);
+				notificationId = EtceteraAndroid.scheduleNotification(delays[i],Configuration.APP_NAME, Localizer.getString("notif1"), Localizer.getString("notif1"), "scratchCard");
+				Configuration.localNotifIdAndroid(i, notificationId);
 			}
 		}
 	}
