@@ -43,11 +43,11 @@ public class EndGameLoginPopup : MonoBehaviour
 		int level = LevelUtils.getRealLevel();
 		if( level == PLAY_POPUP_LEVEL )
 		{
-        	titleText.Text = Localizer.getString( "unlockModule_titlePlay", new string[] { "3" } );
+        	titleText.Text = Localizer.getString( "unlockModule_titlePlay", new string[] { ZoneController.LVL_UNLOCK_CAVE.ToString() } );
         	description.Text = string.Empty;
 			uselessButton.SetActive( true );
 		}
-		else if( level == 3 )
+		else if( level == ZoneController.LVL_UNLOCK_CAVE )
 		{
 			ZoneController.instance.unlockZone( ZONE_TYPE.CAVE );
         	titleText.Text = Localizer.getString( "unlockModule_titleUnlocked" );
