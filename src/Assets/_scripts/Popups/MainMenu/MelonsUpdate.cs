@@ -49,9 +49,7 @@ public class MelonsUpdate : MonoBehaviour {
 		float totalLength = 0;
 		CCFont font = melonsText.Font;
 		
-		char currChar;
-		foreach(char s in melonsText.Text) {
-			currChar = s;
+		foreach(char currChar in melonsText.Text) {
 			CCFont.Char newChar = font[currChar];
 			totalLength += newChar.width + newChar.xOffset;
 			if(currChar == char.Parse(" ")) {

@@ -13,8 +13,7 @@ public class MenuAnimation : MonoBehaviour {
 		Vector3 rightEdgePos = cam.ScreenToWorldPoint(new Vector3(Screen.width, 0, CursorUtils.distanceFromCam(gameObject, cam)));
 		
 		for(int i = 0; i < objectsToAnimate.Length; ++i) {
-			GameObject gObj = objectsToAnimate[i];
-			iTween.MoveFrom (gObj, iTween.Hash ("x", rightEdgePos.x + 5.6f, "time", 0.5f, "delay", 0.05f*i, "easetype", "easeOutQuint"));
+			iTween.MoveFrom (objectsToAnimate[i], iTween.Hash ("x", rightEdgePos.x + 5.6f, "time", 0.5f, "delay", 0.05f*i, "easetype", "easeOutQuint"));
 		}
 	}
 }

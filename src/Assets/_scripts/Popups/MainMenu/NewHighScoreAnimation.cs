@@ -50,8 +50,7 @@ public class NewHighScoreAnimation : MonoBehaviour {
 	
 	private IEnumerator AnimateNewHighscore() {
 		for(int i = 0; i < highScoreLetters.Length; ++i) {
-			GameObject obj = highScoreLetters[i].gameObject;
-			iTween.RotateTo(obj, iTween.Hash("time", timeForLetterAnimation, "rotation", Vector3.zero, "delay", i*delayForNextLetter, "easeType", "easeOutElastic"));
+			iTween.RotateTo(highScoreLetters[i].gameObject, iTween.Hash("time", timeForLetterAnimation, "rotation", Vector3.zero, "delay", i*delayForNextLetter, "easeType", "easeOutElastic"));
 		}
 		
 		hsParticlesLeft.Play();
