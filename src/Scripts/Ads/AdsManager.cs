@@ -62,7 +62,7 @@ public class AdsManager : MonoBehaviour {
 		if(!DID_SHOW_FIRST_AD) {
 			for(i=0; i<AD_PROVIDERS_LIST.Count; i++) {
 				if(AD_PROVIDERS_LIST[i].getFirstProvider()) {
-					apo = (AdProviderObject)AD_PROVIDERS_LIST[i];
+					apo = AD_PROVIDERS_LIST[i];
 					break;
 				}
 			}
