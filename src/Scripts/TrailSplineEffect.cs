@@ -53,8 +53,8 @@ public class TrailSplineEffect : MonoBehaviour {
 		for(int i = 0; i < 6; i ++) {
 			objectCoords[i].point3 = new Vector3[3];
 			float angle = 60 * i;
-			float posX = (float)(radius * Mathf.Cos(angle * Mathf.PI / 180));
-			float posZ = (float)(radius * Mathf.Sin(angle * Mathf.PI / 180));
+			float posX = radius * Mathf.Cos(angle * Mathf.PI / 180);
+			float posZ = radius * Mathf.Sin(angle * Mathf.PI / 180);
 			if(isReverse) {
 				objectCoords[i].point3[0] = new Vector3(posX, 0, posZ);
 				gObjTransform[i].localPosition = objectCoords[i].point3[0];
