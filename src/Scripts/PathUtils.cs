@@ -29,7 +29,7 @@ public class PathUtils {
         var path_array = path; 
         Vector3[] outputVectorArry;
         
-        //note: this approach was picked because it is simple and because putting a PPhysicsVector3 result_array into the PPhysicsVector3 .pathControlPointGenerator function caused stack overflow
+        //note: this approach was picked because it is simple and because putting a Vector3 result_array into the Vector3 .pathControlPointGenerator function caused stack overflow
         int ARRAY_ADD = 2; // this is the number of extra elements we need to add on for the control points
 
         outputVectorArry = new Vector3[path_array.Length + ARRAY_ADD];
