@@ -7,13 +7,13 @@ public class PathUtils {
     // Plugging in path control points
     // This function will take your path, as an array of vectors, and feed back the control points, taking into account the fact that the path needs an extra control point at the front and the end
     // that just serves as a control point.
-    // The returned vector will have 2 more vector3's than path_array did
+    // The returned vector will have 2 more vector3's than path did
     // Parameters:
   
     // path = an array of vector3 vertices, that tells the waypoints that the curve should smoothly pass through
     // *** CONFUSION ALERT: to clarify; your curve is a spline, and the control points are on the spline, but your curve is not on top of your control points. Your
     // curve runs in between your control points
-    // outputVectorArry = empty vector3 array that will have the control points placed into it. This should be 2 elements larger than your path_array lenght, as outlined above
+    // outputVectorArry = empty vector3 array that will have the control points placed into it. This should be 2 elements larger than your path lenght, as outlined above
 
     public static Vector3 pointOnPath(Vector3[] path, float percent) {
         return interp(pathControlPointGenerator(path), percent);
@@ -26,14 +26,13 @@ public class PathUtils {
 
     public static Vector3[] pathControlPointGenerator(Vector3[] path) {
 		
-        var path_array = path; 
         Vector3[] outputVectorArry;
         
         //note: this approach was picked because it is simple and because putting a Vector3 result_array into the Vector3 .pathControlPointGenerator function caused stack overflow
         int ARRAY_ADD = 2; // this is the number of extra elements we need to add on for the control points
 
-        outputVectorArry = new Vector3[path_array.Length + ARRAY_ADD];
-        System.Array.Copy(path_array, 0, outputVectorArry, 1, path_array.Length); // this will copy the array into the center of another array, that is 2 elements longer than the original array
+        outputVectorArry = new Vector3[path.Length + ARRAY_ADD];
+        System.Array.Copy(path, 0, outputVectorArry, 1, path.Length); // this will copy the array into the center of another array, that is 2 elements longer than the original array
 
         outputVectorArry[0] = outputVectorArry[1] + (outputVectorArry[1] - outputVectorArry[2]);
         outputVectorArry[outputVectorArry.Length - 1] = outputVectorArry[outputVectorArry.Length - 2] + (outputVectorArry[outputVectorArry.Length - 2] - outputVectorArry[outputVectorArry.Length - 3]);
