@@ -23,7 +23,6 @@ public class CCTextProperties : MonoBehaviour {
 			value = 0;
 		}
 		
-		int i = 0;
 		string shaderColorParameter;
 		Color color;
 		foreach(Material mat in this.gameObject.renderer.materials) {
