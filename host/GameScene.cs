@@ -146,7 +146,7 @@ namespace GameHost
 			Blank.fill(add<FontLocalizer>("FontLocalizer"));
 			add<ShieldController>("ShieldController");
 			Blank.fill(add<AudioSource>("LightningController").gameObject.AddComponent<LightningController>());
-			add<MagnetContoller>("MagnetController");
+			add<MagnetController>("MagnetController");
 			add<MistController>("MistController");
 			add<DrunkController>("DrunkController").cameraScript = follow;
 			GameObject sky = new GameObject("Sky");

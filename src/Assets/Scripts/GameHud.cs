@@ -108,7 +108,7 @@ public class GameHud : MonoBehaviour
 
     void onLightningPressed()
     {
-        if (Configuration.tutorialPassed() && !MagnetContoller.instance.hasMagnet && !LightningController.instance.hasLightning && canTurbo && Configuration.lightnings() > 0)
+        if (Configuration.tutorialPassed() && !MagnetController.instance.hasMagnet && !LightningController.instance.hasLightning && canTurbo && Configuration.lightnings() > 0)
         {
             canTurbo = false;
             levelController.gotLightning();

@@ -196,7 +196,7 @@ public class LevelController : MonoBehaviour
 		{
 			Time.timeScale = 0;
 			LightningController.pauseLightning(true);
-			MagnetContoller.pauseMagnet(true);
+			MagnetController.pauseMagnet(true);
 			MistController.pauseMist(true);
 			DrunkController.pauseDrunk(true);
 			characterScript.stopRotating();
@@ -205,7 +205,7 @@ public class LevelController : MonoBehaviour
 		{
 			Time.timeScale = 1;
 			LightningController.pauseLightning(false);
-			MagnetContoller.pauseMagnet(false);
+			MagnetController.pauseMagnet(false);
 			MistController.pauseMist(false);
 			DrunkController.pauseDrunk(false);
 			characterScript.startRotating();
@@ -226,7 +226,7 @@ public class LevelController : MonoBehaviour
 		gameHud.enableLightning(false);
 		gameHud.CancelInvoke();
 		gameHud.resetTurbo(true);
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		DrunkController.stopDrunk();
 		ShieldController.stopShield();
@@ -349,7 +349,7 @@ public class LevelController : MonoBehaviour
 		characterScript.gotLightning = false;
 		gameHud.resetHud();
 		BackgroundMusic.instance.startPlayMusic();
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		MistController.stopMist();
 		ShieldController.stopShield();
@@ -612,7 +612,7 @@ public class LevelController : MonoBehaviour
 		gameHud.enableLightning(false);
 		gameHud.CancelInvoke();
 		gameHud.resetTurbo(true);
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		MistController.stopMist();
 		ShieldController.stopShield();
@@ -1001,7 +1001,7 @@ public class LevelController : MonoBehaviour
 			SoundManager.playBugHappy(Configuration.currentCharacterId());
 			characterScript.gotMagnet = true;
 			gameHud.enableMagnet(true);
-			MagnetContoller.gotMagnet("magnetComplete","magnetAlmostComplete",gameObject);
+			MagnetController.gotMagnet("magnetComplete","magnetAlmostComplete",gameObject);
 		}
 	}
 	public void magnetComplete()

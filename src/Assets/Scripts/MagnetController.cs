@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
-public class MagnetContoller : MonoBehaviour
+public class MagnetController : MonoBehaviour
 {
 	public static int			BASE_MAGNET_TIME = 8;
 	public static int			UPDATE_MAGNET_TIME = 2;
-	public static MagnetContoller instance;
+	public static MagnetController instance;
 
 	private string				completeCallback;
 	private string				almostCompleteCallback;
@@ -18,7 +18,7 @@ public class MagnetContoller : MonoBehaviour
 	{
 		if (instance)
 		{
-			print("Only one instance of the MagnetContoller script in a scene is allowed");
+			print("Only one instance of the MagnetController script in a scene is allowed");
 			return;
 		}
 

@@ -69,7 +69,7 @@ public class UpgradeGroup : MonoBehaviour {
 
 		switch (id) {
 			case "magnetDuration":
-				description.Text = Localizer.getString(Upgrades.DESCRIPTION[id].ToString(), new string[]{MagnetContoller.UPDATE_MAGNET_TIME.ToString()});
+				description.Text = Localizer.getString(Upgrades.DESCRIPTION[id].ToString(), new string[]{MagnetController.UPDATE_MAGNET_TIME.ToString()});
 				break;
 			case "saveMeCost":
 				description.Text = Localizer.getString(Upgrades.DESCRIPTION[id].ToString(), new string[]{PowerUp.UPDATE_SAVE_ME_COST.ToString()});

@@ -99,8 +99,8 @@ public class BalanceLoaderOperations : MonoBehaviour {
 		PowerUp.UPDATE_SAVE_ME_COST						= int.Parse (xmlDoc.SelectSingleNode ("balanceData/upgradeSaveMeCost").InnerText);
 	
 		//MagnetController
-		MagnetContoller.BASE_MAGNET_TIME 				= int.Parse (xmlDoc.SelectSingleNode ("balanceData/baseMagnetTime").InnerText);
-		MagnetContoller.UPDATE_MAGNET_TIME				= int.Parse (xmlDoc.SelectSingleNode ("balanceData/upgradeMagnetTime").InnerText);
+		MagnetController.BASE_MAGNET_TIME 				= int.Parse (xmlDoc.SelectSingleNode ("balanceData/baseMagnetTime").InnerText);
+		MagnetController.UPDATE_MAGNET_TIME				= int.Parse (xmlDoc.SelectSingleNode ("balanceData/upgradeMagnetTime").InnerText);
 		
 		//LightningController
 		LightningController.BASE_LIGHTNING_TIME 		= int.Parse (xmlDoc.SelectSingleNode ("balanceData/baseFlashTime").InnerText);
