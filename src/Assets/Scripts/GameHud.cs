@@ -50,9 +50,9 @@ public class GameHud : MonoBehaviour
 
 		currentHighscore = Configuration.highestScore();
 	
-		cherriesLabel.Text = "0".ToString();
-		scoreLabel.Text = "0".ToString();
-		metersLabel.Text = "0".ToString();
+		cherriesLabel.Text = "0";
+		scoreLabel.Text = "0";
+		metersLabel.Text = "0";
         currentScore = 0;
 	
 		hadNewHighscore = false;

@@ -26,7 +26,7 @@ public class GoalsData
     public static void sendEvent(string id)
     {
         Dictionary<string,string> goalDictionary = new Dictionary<string,string>();
-        int currSecondsPlayed = (int)Configuration.timeFromFirstStart();
+        int currSecondsPlayed = Configuration.timeFromFirstStart();
         string answer;
 		if ( currSecondsPlayed < 3600 )
 		{

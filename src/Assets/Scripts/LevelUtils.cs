@@ -30,7 +30,7 @@ public class LevelUtils : MonoBehaviour {
 	}
 	
 	public static int multiplier(){
-		return (int)((int)getLevelFull()/1f)+1;
+		return (int)getLevelFull()+1;
 	}
 	
 	public static int score(int meters,int cherries){
