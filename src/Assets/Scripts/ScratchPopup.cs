@@ -499,7 +499,6 @@ public class ScratchPopup : MonoBehaviour
     {
         for(int i = 0; i < rows * columns; i++)
         {
-            GameObject obj = scratchObjects[i];
             Hashtable args = new Hashtable();
             args.Add("time", 0.3f);
             args.Add("delay", (i / columns) * 0.3f);
@@ -509,19 +508,18 @@ public class ScratchPopup : MonoBehaviour
             args.Add("onCompleteParams", i);
             args.Add("onCompleteTarget", gameObject);
 
-            iTween.ScaleTo(obj, args);
+            iTween.ScaleTo(scratchObjects[i], args);
         }
     }
 
     private void reScale(int index)
     {
-        GameObject obj = scratchObjects[index];
         Hashtable args = new Hashtable();
         args.Add("time", 0.3f);
         args.Add("scale", Vector3.one);
         args.Add("easeType", "easeInSine");
 
-        iTween.ScaleTo(obj, args);
+        iTween.ScaleTo(scratchObjects[index], args);
     }
 
     private void animateWin(SCRATCH_TYPE type, string winMsg)
@@ -551,7 +549,6 @@ public class ScratchPopup : MonoBehaviour
         winParticles.transform.position = path[0];
         winParticles.Play();
 
-        GameObject pObj = winParticles.gameObject;
         Hashtable args = new Hashtable();
         args.Add("time", 2.0f);
         args.Add("delay", 0.5f);
@@ -561,7 +558,7 @@ public class ScratchPopup : MonoBehaviour
         args.Add("onCompleteParams", winMsg);
         args.Add("onCompleteTarget", gameObject);
 
-        iTween.MoveTo(pObj, args);
+        iTween.MoveTo(winParticles.gameObject, args);
     }
 
     private IEnumerator finishWinAnimation(string winMsg)

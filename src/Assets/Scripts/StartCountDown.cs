@@ -40,8 +40,7 @@ public class StartCountDown : MonoBehaviour
         else
             SoundManager.playcountDownGo();
 
-        GameObject obj = gameObject;
-        iTween.ScaleFrom(obj, iTween.Hash("x"    , 20,
+        iTween.ScaleFrom(gameObject, iTween.Hash("x"    , 20,
                                          "y"        , 20,
                                          "z"        , 20,
                                          "time"     , 0.6f,
