@@ -711,20 +711,20 @@ public class LevelController : MonoBehaviour
 		int currentPathTemp = currentPath;
 		if(!swipe)
 		{
-			while(currentPath > 0 && !pathNodes[3].getNode()[currentPath - 1].isDummy)
+			while(currentPath > 0 && !pathNodes[SKIP].getNode()[currentPath - 1].isDummy)
 				currentPath --;
 		}
 		else
 		{
-			if(currentPath - 1 >= 0 && !pathNodes[3].getNode()[currentPath - 1].isDummy)
+			if(currentPath - 1 >= 0 && !pathNodes[SKIP].getNode()[currentPath - 1].isDummy)
 			{
 				currentPath --;
 			}
 		}
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 		
@@ -733,12 +733,12 @@ public class LevelController : MonoBehaviour
 	private void goCenter()
 	{
 		int currentPathTemp = currentPath;
-		if(!pathNodes[3].getNode()[1].isDummy)
+		if(!pathNodes[SKIP].getNode()[1].isDummy)
 			currentPath = 1;
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 	}
@@ -748,20 +748,20 @@ public class LevelController : MonoBehaviour
 		int currentPathTemp = currentPath;
 		if(!swipe)
 		{
-			while(currentPath < 2 && !pathNodes[3].getNode()[currentPath + 1].isDummy)
+			while(currentPath < 2 && !pathNodes[SKIP].getNode()[currentPath + 1].isDummy)
 				currentPath ++;
 		}
 		else
 		{
-			if(currentPath + 1 <= 2 && !pathNodes[3].getNode()[currentPath + 1].isDummy)
+			if(currentPath + 1 <= 2 && !pathNodes[SKIP].getNode()[currentPath + 1].isDummy)
 			{
 				currentPath ++;
 			}
 		}
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 	}
@@ -1024,7 +1024,7 @@ public class LevelController : MonoBehaviour
 			modifiedSpeed = speed;
 			Configuration.lightnings(Configuration.lightnings() - 1);
 			usedFlashes ++;
-			iTween.ValueTo(gameObject, iTween.Hash("from", speed,"to", speed + 3f,"time", 0.5f,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
+			iTween.ValueTo(gameObject, iTween.Hash("from", speed,"to", speed + LightningController.SPEED_CHANGE,"time", 0.5f,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
 			iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", 90,"time", 0.5f,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
 			iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.distance,"to", 0.6f,"time", 0.5f,"easetype", "linear","onupdate", "onLightningDistanceUpdate","onupdatetarget", gameObject));
 			characterScript.playLightningBeginAnim();
@@ -1047,7 +1047,7 @@ public class LevelController : MonoBehaviour
 		characterScript.playLightningEndAnim();
 		characterScript.setupEngine(false);
 		iTween.ValueTo(gameObject, iTween.Hash("from", modifiedSpeed,"to", speed,"time", 1,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
-		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", cameraScript.gameObject.camera.fieldOfView - 30,"time", 1,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
+		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", cameraScript.gameObject.camera.fieldOfView - LightningController.CAMERA_FOV_CHANGE,"time", 1,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
 		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.distance,"to", 1f,"time", 1,"easetype", "linear","onupdate", "onLightningDistanceUpdate","onupdatetarget", gameObject));
 		gameHud.lightningStartBlink();
 	}
