@@ -127,13 +127,13 @@ public class LevelController : MonoBehaviour
 	public void createNextModule(PathTaken.Branch branch)
 	{
 	
-		Module go = null;
+		Module module = null;
 		if(distancePassed >= distanceForNextTypeModule)
 		{
 			distanceForNextTypeModule += Configuration.MODULE_TYPE_CHANGE_DISTANCE;
 			int transitionIndex = ModulePool.indexInPool(currentModule.getTransitionModule());
 			if(transitionIndex != -1)
-				go = ModulePool.getFromPool(transitionIndex);
+				module = ModulePool.getFromPool(transitionIndex);
 			speed += SPEED_CHANGE;
 			if(speed > Configuration.MAX_SPEED)
 				speed = Configuration.MAX_SPEED;
@@ -171,13 +171,13 @@ public class LevelController : MonoBehaviour
 					}
 				}
 			}while(index == -1);
-			go = ModulePool.getFromPool(index);
+			module = ModulePool.getFromPool(index);
 		}
-		go.transform.position = currentModule.nextModulePosition.transform.position;
-		go.transform.rotation = currentModule.nextModulePosition.transform.rotation;
-		go.gameObject.SetActive(true);
+		module.transform.position = currentModule.nextModulePosition.transform.position;
+		module.transform.rotation = currentModule.nextModulePosition.transform.rotation;
+		module.gameObject.SetActive(true);
 		
-		nextModule = go;
+		nextModule = module;
 		nextModule.reset();
 		
 		nextModule.init(this, distancePassed, currentModule.hasPowerUp(), currentModule.hasPowerDown(), lastPowerUpDistance, lastPowerDownDistance, lastLetterTileDistance);

@@ -57,16 +57,16 @@ public class Module : MonoBehaviour
 
 	public void					Awake()
 	{
-		Renderer[] rr = gameObject.GetComponentsInChildren<Renderer>();
-		List<GameObject> gg = new List<GameObject>();
+		Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+		List<GameObject> batched = new List<GameObject>();
 
-		foreach (Renderer r in rr)
+		foreach (Renderer r in renderers)
 		{
 			if (r.gameObject.tag != "ignoreBatch")
-				gg.Add(r.gameObject);
+				batched.Add(r.gameObject);
 		}
 
-		StaticBatchingUtility.Combine(gg.ToArray(), gameObject);
+		StaticBatchingUtility.Combine(batched.ToArray(), gameObject);
 
 		if (startingModule && !Configuration.tutorialPassed())
 		{
