@@ -9,8 +9,6 @@ public class FruitsBuyQuantity : MonoBehaviour
     public CCText description;
     public VerticalScroller scroller;
 
-    static Dictionary<string, int> cb;
-
     // Use this for initialization
     void Start()
     {

@@ -26,8 +26,6 @@ public class Module : MonoBehaviour
 	private PathNode[]			pathNodes;
 	public GameObject			obstaclePositionsObj;
 	public GameObject[]			obstaclesPrefabs;
-	private static Dictionary<string,int> bs = null;
-	private static Dictionary<string,int> bt = null;
 	private GameObject[]		obstacles;
 	public static int			SHOULD_PLACE_POWER_UP = 60;
 	public GameObject[]			powerUpPositionObj;
