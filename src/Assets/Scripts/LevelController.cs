@@ -127,13 +127,13 @@ public class LevelController : MonoBehaviour
 	public void createNextModule(PathTaken.Branch branch)
 	{
 	
-		Module go = null;
+		Module module = null;
 		if(distancePassed >= distanceForNextTypeModule)
 		{
 			distanceForNextTypeModule += Configuration.MODULE_TYPE_CHANGE_DISTANCE;
 			int transitionIndex = ModulePool.indexInPool(currentModule.getTransitionModule());
 			if(transitionIndex != -1)
-				go = ModulePool.getFromPool(transitionIndex);
+				module = ModulePool.getFromPool(transitionIndex);
 			speed += SPEED_CHANGE;
 			if(speed > Configuration.MAX_SPEED)
 				speed = Configuration.MAX_SPEED;
@@ -171,13 +171,13 @@ public class LevelController : MonoBehaviour
 					}
 				}
 			}while(index == -1);
-			go = ModulePool.getFromPool(index);
+			module = ModulePool.getFromPool(index);
 		}
-		go.transform.position = currentModule.nextModulePosition.transform.position;
-		go.transform.rotation = currentModule.nextModulePosition.transform.rotation;
-		go.gameObject.SetActive(true);
+		module.transform.position = currentModule.nextModulePosition.transform.position;
+		module.transform.rotation = currentModule.nextModulePosition.transform.rotation;
+		module.gameObject.SetActive(true);
 		
-		nextModule = go;
+		nextModule = module;
 		nextModule.reset();
 		
 		nextModule.init(this, distancePassed, currentModule.hasPowerUp(), currentModule.hasPowerDown(), lastPowerUpDistance, lastPowerDownDistance, lastLetterTileDistance);
@@ -196,7 +196,7 @@ public class LevelController : MonoBehaviour
 		{
 			Time.timeScale = 0;
 			LightningController.pauseLightning(true);
-			MagnetContoller.pauseMagnet(true);
+			MagnetController.pauseMagnet(true);
 			MistController.pauseMist(true);
 			DrunkController.pauseDrunk(true);
 			characterScript.stopRotating();
@@ -205,7 +205,7 @@ public class LevelController : MonoBehaviour
 		{
 			Time.timeScale = 1;
 			LightningController.pauseLightning(false);
-			MagnetContoller.pauseMagnet(false);
+			MagnetController.pauseMagnet(false);
 			MistController.pauseMist(false);
 			DrunkController.pauseDrunk(false);
 			characterScript.startRotating();
@@ -226,7 +226,7 @@ public class LevelController : MonoBehaviour
 		gameHud.enableLightning(false);
 		gameHud.CancelInvoke();
 		gameHud.resetTurbo(true);
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		DrunkController.stopDrunk();
 		ShieldController.stopShield();
@@ -349,7 +349,7 @@ public class LevelController : MonoBehaviour
 		characterScript.gotLightning = false;
 		gameHud.resetHud();
 		BackgroundMusic.instance.startPlayMusic();
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		MistController.stopMist();
 		ShieldController.stopShield();
@@ -612,7 +612,7 @@ public class LevelController : MonoBehaviour
 		gameHud.enableLightning(false);
 		gameHud.CancelInvoke();
 		gameHud.resetTurbo(true);
-		MagnetContoller.stopMagnet();
+		MagnetController.stopMagnet();
 		LightningController.stopLightning();
 		MistController.stopMist();
 		ShieldController.stopShield();
@@ -711,20 +711,20 @@ public class LevelController : MonoBehaviour
 		int currentPathTemp = currentPath;
 		if(!swipe)
 		{
-			while(currentPath > 0 && !pathNodes[3].getNode()[currentPath - 1].isDummy)
+			while(currentPath > 0 && !pathNodes[SKIP].getNode()[currentPath - 1].isDummy)
 				currentPath --;
 		}
 		else
 		{
-			if(currentPath - 1 >= 0 && !pathNodes[3].getNode()[currentPath - 1].isDummy)
+			if(currentPath - 1 >= 0 && !pathNodes[SKIP].getNode()[currentPath - 1].isDummy)
 			{
 				currentPath --;
 			}
 		}
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 		
@@ -733,12 +733,12 @@ public class LevelController : MonoBehaviour
 	private void goCenter()
 	{
 		int currentPathTemp = currentPath;
-		if(!pathNodes[3].getNode()[1].isDummy)
+		if(!pathNodes[SKIP].getNode()[1].isDummy)
 			currentPath = 1;
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 	}
@@ -748,20 +748,20 @@ public class LevelController : MonoBehaviour
 		int currentPathTemp = currentPath;
 		if(!swipe)
 		{
-			while(currentPath < 2 && !pathNodes[3].getNode()[currentPath + 1].isDummy)
+			while(currentPath < 2 && !pathNodes[SKIP].getNode()[currentPath + 1].isDummy)
 				currentPath ++;
 		}
 		else
 		{
-			if(currentPath + 1 <= 2 && !pathNodes[3].getNode()[currentPath + 1].isDummy)
+			if(currentPath + 1 <= 2 && !pathNodes[SKIP].getNode()[currentPath + 1].isDummy)
 			{
 				currentPath ++;
 			}
 		}
 		if(currentPathTemp != currentPath)
 		{
-			currentWaypointIndex -= 3;
-			pathNodes.RemoveRange(0,3);
+			currentWaypointIndex -= SKIP;
+			pathNodes.RemoveRange(0,SKIP);
 			SoundManager.playMovementLeftRight();
 		}
 	}
@@ -1001,7 +1001,7 @@ public class LevelController : MonoBehaviour
 			SoundManager.playBugHappy(Configuration.currentCharacterId());
 			characterScript.gotMagnet = true;
 			gameHud.enableMagnet(true);
-			MagnetContoller.gotMagnet("magnetComplete","magnetAlmostComplete",gameObject);
+			MagnetController.gotMagnet("magnetComplete","magnetAlmostComplete",gameObject);
 		}
 	}
 	public void magnetComplete()
@@ -1024,7 +1024,7 @@ public class LevelController : MonoBehaviour
 			modifiedSpeed = speed;
 			Configuration.lightnings(Configuration.lightnings() - 1);
 			usedFlashes ++;
-			iTween.ValueTo(gameObject, iTween.Hash("from", speed,"to", speed + 3f,"time", 0.5f,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
+			iTween.ValueTo(gameObject, iTween.Hash("from", speed,"to", speed + LightningController.SPEED_CHANGE,"time", 0.5f,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
 			iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", 90,"time", 0.5f,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
 			iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.distance,"to", 0.6f,"time", 0.5f,"easetype", "linear","onupdate", "onLightningDistanceUpdate","onupdatetarget", gameObject));
 			characterScript.playLightningBeginAnim();
@@ -1047,7 +1047,7 @@ public class LevelController : MonoBehaviour
 		characterScript.playLightningEndAnim();
 		characterScript.setupEngine(false);
 		iTween.ValueTo(gameObject, iTween.Hash("from", modifiedSpeed,"to", speed,"time", 1,"easetype", "linear","onupdate", "onLightningSpeedUpdate","onupdatetarget", gameObject));
-		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", cameraScript.gameObject.camera.fieldOfView - 30,"time", 1,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
+		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.gameObject.camera.fieldOfView,"to", cameraScript.gameObject.camera.fieldOfView - LightningController.CAMERA_FOV_CHANGE,"time", 1,"easetype", "linear","onupdate", "onLightningFovUpdate","onupdatetarget", gameObject));
 		iTween.ValueTo(gameObject, iTween.Hash("from", cameraScript.distance,"to", 1f,"time", 1,"easetype", "linear","onupdate", "onLightningDistanceUpdate","onupdatetarget", gameObject));
 		gameHud.lightningStartBlink();
 	}
